@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Configs
+{
+	/// <summary>
+	/// Trash bin upgrade level with its drop target, effect and collider placement and a penalty
+	/// percentage.
+	/// </summary>
+	public class TrashBinUpgradeConfig : UpgradeConfig
+	{
+		public TrashBinUpgradeConfig()
+		{
+		}
+
+		public Vector3 TargetPosition { get; private set; }
+
+		public Vector3 FxPosition { get; private set; }
+
+		public Vector3 ColliderCenter { get; private set; }
+
+		public Vector3 ColliderSize { get; private set; }
+
+		public float PenaltyPercent { get; private set; }
+	}
+}
