@@ -1,5 +1,4 @@
 using Assets;
-using Extensions;
 using Game.Boosters;
 using Sounds;
 using UnityEngine;

@@ -21,7 +21,11 @@ namespace Characters
             AllClosed = 0,
             TopOpen = 1,
             BottomOpen = 2,
-            AllOpen = 3
+            AllOpen = 3,
+            /// <summary>
+            /// The state a blink ends in: both lids opening again.
+            /// </summary>
+            Opening = AllOpen
         }
 
         private static readonly string[] bodyPartNames = new string[]

@@ -30,9 +30,8 @@ namespace Game
 			AssetCache.LoadAsset("Prefabs/CharacterFemale/Extra/Angry_Brows_FEMALE.unity3d", true);
 			AssetCache.LoadAsset("Prefabs/CharacterMale/Extra/Angry_Brows_MALE.unity3d", true);
 			AssetCache.LoadAsset("Prefabs/Shop/EntertainmentPlaceHolder.unity3d", true);
-			string[] assetIds = DayOptions.AssetIds;
-			for(int i = 0; i < assetIds.Length; i++)
-				AssetCache.LoadAsset(assetIds[i], true);
+			foreach(string assetId in DayOptions.AssetIds)
+				AssetCache.LoadAsset(assetId, true);
 		}
 	}
 }

@@ -1,7 +1,7 @@
 using Configs;
 using System;
 using System.Collections.Generic;
-using Utils.GameObjectUtil;
+using static Utils.GameObjectUtil;
 
 namespace Sounds {
   /// <summary>

@@ -233,7 +233,7 @@ namespace UI {
         }
         else {
           SoundManager.Instance.PlayFx("SoundFx/select_square_moving_around");
-          MoveControl(dayMark, newPos, onComplete: OnMarkTweenCompleted);
+          MoveControl(dayMark, newPos, completedCallback: OnMarkTweenCompleted);
         }
       }
     }

@@ -1,6 +1,4 @@
 using System;
-using Assets.MiniGameFactory;
-using Assets.MiniGameFactory.PackedRenderer;
 using Configs;
 using UnityEngine;
 
@@ -18,7 +16,7 @@ namespace UI
         /// Returned from Close when a clothing item was claimed, so the caller can act on it, for
         /// example by opening the dress-up screen.
         /// </summary>
-        public static readonly UIPopupBase.CloseResult AvatarPropClaimedResult = new UIPopupBase.CloseResult("avatarPropClaimed");
+        public static readonly CloseResult AvatarPropClaimedResult = new CloseResult("avatarPropClaimed");
 
         private RewardConfig rewardConfig;
         private AvatarPropType? avatarPropType;
@@ -125,7 +123,7 @@ namespace UI
             // Centres the 500×400 window. On a 1024×768 screen it sits at (262, 184).
             mainContainer.RelativePosition = new Vector3((panel.Width - mainContainer.Width) / 2f, (panel.Height - mainContainer.Height) / 2f);
 
-            var windowBackground = mainContainer.AddControl<UI.UIWindowBackground>();
+            var windowBackground = mainContainer.AddControl<UIWindowBackground>();
             windowBackground.Atlas = atlas;
             var font = (Resources.Load("UI/WalibiHolland-38") as UnityEngine.GameObject).GetComponent<dfFontBase>();
             windowBackground.Font = font;
@@ -209,7 +207,7 @@ namespace UI
             rewardIcon.Height = 256f;
             rewardIcon.RelativePosition = new Vector3((mainContainer.Width - rewardIcon.Width) / 2f, (mainContainer.Height - rewardIcon.Height) / 2f + -30f);
 
-            var claimButton = mainContainer.AddControl<UI.UITextButton>();
+            var claimButton = mainContainer.AddControl<UITextButton>();
             claimButton.Atlas = atlas;
             var font3 = (Resources.Load("UI/WalibiHolland-32") as UnityEngine.GameObject).GetComponent<dfFontBase>();
             claimButton.Font = font3;

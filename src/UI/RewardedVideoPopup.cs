@@ -1,5 +1,3 @@
-using Assets.MiniGameFactory;
-using Assets.MiniGameFactory.PackedRenderer;
 using System;
 using UnityEngine;
 
@@ -16,7 +14,7 @@ namespace UI
         /// Returned from Close when the player chooses to watch, so the caller knows to start the
         /// advert.
         /// </summary>
-        public static readonly UIPopupBase.CloseResult WatchRewardedVideoResult = new UIPopupBase.CloseResult("watchRewardedVideo");
+        public static readonly CloseResult WatchRewardedVideoResult = new CloseResult("watchRewardedVideo");
 
         /// <summary>
         /// The layout must be built before the icon and burst lookups, and the popup is opened only
@@ -96,7 +94,7 @@ namespace UI
             // Centres the 500×400 window in the full-screen panel.
             mainContainer.RelativePosition = new Vector3((panel.Width - mainContainer.Width) / 2f, (panel.Height - mainContainer.Height) / 2f);
 
-            var windowBackground = mainContainer.AddControl<UI.UIWindowBackground>();
+            var windowBackground = mainContainer.AddControl<UIWindowBackground>();
             windowBackground.Atlas = atlas;
             var font = (Resources.Load("UI/WalibiHolland-38") as UnityEngine.GameObject).GetComponent<dfFontBase>();
             windowBackground.Font = font;
@@ -139,7 +137,7 @@ namespace UI
             rewardImage.Height = 256f;
             rewardImage.RelativePosition = new Vector3((mainContainer.Width - rewardImage.Width) / 2f, (mainContainer.Height - rewardImage.Height) / 2f + -30f);
 
-            var watchButton = mainContainer.AddControl<UI.UITextButton>();
+            var watchButton = mainContainer.AddControl<UITextButton>();
             watchButton.Atlas = atlas;
             var font2 = (Resources.Load("UI/WalibiHolland-32") as UnityEngine.GameObject).GetComponent<dfFontBase>();
             watchButton.Font = font2;
@@ -160,7 +158,7 @@ namespace UI
             // background.
             watchButton.RelativePosition = new Vector3((mainContainer.Width - watchButton.Width) / 2f, mainContainer.Height - watchButton.Height - 8f);
 
-            var cancelButton = mainContainer.AddControl<UI.UIButton>();
+            var cancelButton = mainContainer.AddControl<UIButton>();
             cancelButton.Atlas = atlas;
             cancelButton.Font = font2;
             cancelButton.AllowSignalEvents = false;

@@ -65,8 +65,9 @@ namespace UI
         private void __InitializeControl_Universal() {
             var uiManager = UIManager.Instance;
             var uiAtlas = (Resources.Load("UI/UIAtlas") as GameObject).GetComponent<dfAtlas>();
+            dfPanel purchaseFundsPopup;
             { // purchaseFundsPopup
-                var purchaseFundsPopup = uiManager.AddControl<dfPanel>();
+                purchaseFundsPopup = uiManager.AddControl<dfPanel>();
                 purchaseFundsPopup.Atlas = uiAtlas;
                 purchaseFundsPopup.AllowSignalEvents = false;
                 purchaseFundsPopup.name = "purchaseFundsPopup";
@@ -413,7 +414,7 @@ namespace UI
 			StoreService.Instance.ProductPurchaseFailed -= OnProductPurchaseFailed;
 			Handheld.StopActivityIndicator();
 			isPurchasing = false;
-			AddChild<UIMessagePopup>(new UIMessagePopup(message, UIMessagePopup.MessageButtons.OK));
+			AddChild(new UIMessagePopup(message, UIMessagePopup.MessageButtons.OK));
 		}
 
 		void PurchaseItem(StoreItemPanel itemPanel)
@@ -434,7 +435,7 @@ namespace UI
 					}
 					else if (UserProfile.Current.HasItem(itemPanel.ConfigId))
 					{
-						AddChild<UIMessagePopup>(new UIMessagePopup("Thank you for purchasing this item!", UIMessagePopup.MessageButtons.OK));
+						AddChild(new UIMessagePopup("Thank you for purchasing this item!", UIMessagePopup.MessageButtons.OK));
 					}
 					else if (itemPanel.ConfigId == "Configs/StoreItems/starter_pack")
 					{
@@ -447,7 +448,7 @@ namespace UI
 				}
 				else
 				{
-					AddChild<UIMessagePopup>(new UIMessagePopup("Sorry, purchases are not supported on your device.", UIMessagePopup.MessageButtons.OK));
+					AddChild(new UIMessagePopup("Sorry, purchases are not supported on your device.", UIMessagePopup.MessageButtons.OK));
 				}
 			}
 			else

@@ -47,8 +47,9 @@ namespace UI
 		private void __InitializeControl_Universal() {
             var uiManager = UIManager.Instance;
             var uiAtlas = (Resources.Load("UI/UIAtlas") as GameObject).GetComponent<dfAtlas>();
+			dfPanel uiCharacter;
 			{ // uiCharacter
-				var uiCharacter = uiManager.AddControl<dfPanel>();
+				uiCharacter = uiManager.AddControl<dfPanel>();
 				uiCharacter.Atlas = uiAtlas;
 				uiCharacter.AllowSignalEvents = false;
 				uiCharacter.name = "uiCharacter";

@@ -202,7 +202,7 @@ namespace UI
 			mouseEvent.Use();
 			// A UIButton with its own ClickSound plays that; any other dfButton plays the default
 			// tap sound; other controls play nothing.
-			string sound = mouseEvent.Source is UI.UIButton ? (mouseEvent.Source as UI.UIButton).ClickSound : null;
+			string sound = mouseEvent.Source is UIButton ? (mouseEvent.Source as UIButton).ClickSound : null;
 			if (sound != null) {
 				SoundManager.Instance.PlayFx(sound, false);
 			}

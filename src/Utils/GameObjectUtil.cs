@@ -20,7 +20,7 @@ namespace Utils {
         /// Merges the renderer bounds of the object and its active children. It returns null with
         /// no renderer, so no empty box at the origin gets encapsulated.
         /// </summary>
-        public static Bounds? GetBounds(GameObject gameObject) {
+        public static Bounds? GetBounds(this GameObject gameObject) {
             var renderers = gameObject.GetComponentsInChildren<Renderer>();
             Bounds? bounds = null;
             for (int i = 0; i < renderers.Length; ++i) {

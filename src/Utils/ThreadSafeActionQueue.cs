@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameObjectUtil;
+using static Utils.GameObjectUtil;
 using UnityEngine;
 
 namespace Utils

@@ -10,7 +10,6 @@ using Utils;
 using Scenes;
 using UI;
 using Saves;
-using Tweaks;
 using Sounds;
 using UnityDI;
 

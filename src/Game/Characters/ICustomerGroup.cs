@@ -3,7 +3,6 @@ using UnityEngine;
 using Configs;
 using Game.LocationItems;
 using Game.Core;
-using Tweaks;
 
 namespace Game.Characters
 {

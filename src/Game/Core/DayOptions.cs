@@ -97,7 +97,7 @@ namespace Game.Core
 		private void SetupWaiter()
 		{
 			UserProfile profile = UserProfile.Current;
-			Configs.PenguinAvatarConfig avatarConfig = profile.AvatarConfig;
+			Configs.IAvatarConfig avatarConfig = profile.AvatarConfig;
 			avatarConfig.MergeAssetIds(assetIds);
 		}
 

@@ -9,7 +9,6 @@ using global::Gfx;
 using UI;
 using UnityDI;
 using UnityEngine;
-using FlyText.Gfx;
 using Game.LocationItems;
 using Configs;
 using Game.Characters;

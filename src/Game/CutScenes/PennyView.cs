@@ -92,7 +92,7 @@ namespace Game.CutScenes
 			if (talkStateCount > 0)
 			{
 				// beak state
-				SetBeakState(talkStateCount % 10 > 4 ? BeakState.Opened : BeakState.Closed);
+				SetBeakState(talkStateCount % 10 > 4 ? BeakState.Open : BeakState.Closed);
 								
 				// count down
 				if ((--talkStateCount) <= 0)

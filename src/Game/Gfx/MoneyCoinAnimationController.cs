@@ -1,5 +1,6 @@
 using Game.Gfx;
 using Holoville.HOTween;
+using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 using UnityEngine;
 

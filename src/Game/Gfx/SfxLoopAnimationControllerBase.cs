@@ -1,5 +1,5 @@
 using Game.LocationItems;
-using Game.Sounds;
+using Sounds;
 using UnityEngine;
 
 namespace Game.Gfx

@@ -36,7 +36,7 @@ namespace Game.Gfx
             this.width = width;
             this.minSegmentLengthSquared = minSegmentLength*minSegmentLength;
             this.alphaFadeRate = alphaFadeRate;
-            Color = Color.white;
+            Color = UnityEngine.Color.white;
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System;
 using Configs;
 using Assets;
 using Gfx;
-using Stats;
 using Utils;
 using Sounds;
 

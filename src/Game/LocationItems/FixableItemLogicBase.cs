@@ -10,7 +10,7 @@ namespace Game.LocationItems
     /// Fixing progress runs from 0 to 1, and the item counts as fixed only at exactly 1. The value
     /// is clamped, so 1 is reachable.
     /// </summary>
-    public abstract class FixableItemLogicBase : MonoBehaviour, IFixableItemLogic
+    public abstract class FixableItemLogicBase : MonoBehaviour, IFixableItemLogic, ILocationPlaceLogic
     {
         public event EventHandler FixingStarted;
         public event EventHandler FixingStopped;

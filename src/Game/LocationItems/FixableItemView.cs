@@ -43,12 +43,12 @@ namespace Game.LocationItems
 
         private void OnFixingStarted (object sender, System.EventArgs args)
         {
-            Gfx.GfxManager.Instance.CreateDustCloud (this.transform, this.transform.position);
+            global::Gfx.GfxManager.Instance.CreateDustCloud (this.transform, this.transform.position);
         }
         
         private void OnFixingStopped (object sender, System.EventArgs args)
         {
-            Gfx.GfxManager.Instance.RemoveDustCloud (this.transform);
+            global::Gfx.GfxManager.Instance.RemoveDustCloud (this.transform);
         }
 
         private void OnFixingProgressChanged (object sender, System.EventArgs args)

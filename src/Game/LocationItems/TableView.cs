@@ -305,7 +305,7 @@ namespace Game.LocationItems
             {
                 var worstMood = logic.CustomerGroup.WorstMood;
                 tablewareId =
-                    worstMood == Characters.CustomerLogic.CustomerMood.Bad ? "Prefabs/Props/Money_03" :
+                    worstMood == Characters.CustomerLogic.CustomerMood.Worst ? "Prefabs/Props/Money_03" :
                     worstMood == Characters.CustomerLogic.CustomerMood.Average ? "Prefabs/Props/Money_02" :
                     "Prefabs/Props/Money_01";
             }
@@ -398,7 +398,7 @@ namespace Game.LocationItems
 
         public int PressPriority
         {
-            get { return (int)TouchPriority.Table; }
+            get { return (int)LocationItems.PressPriority.Normal; }
         }
 
         private void OnScaleBumpCompleted()

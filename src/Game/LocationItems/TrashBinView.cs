@@ -77,7 +77,7 @@ namespace Game.LocationItems
 
         public int PressPriority
         {
-            get { return (int)TouchPriority.TrashBin; }
+            get { return (int)LocationItems.PressPriority.BelowNormal; }
         }
         #endregion
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets;
-using Extensions;
 using Holoville.HOTween;
 using UI;
 using UnityEngine;

@@ -38,7 +38,7 @@ namespace Game.UI
     /// Controls must be built before Setup, because Setup and every later step look controls up by
     /// name.
     /// </summary>
-    public DayResultPopup(Core.DayResult dayResult) : base(dim: true)
+    public DayResultPopup(Core.DayResult dayResult) : base(true)
     {
       this.dayResult = dayResult;
 

@@ -6,6 +6,8 @@ using Localization;
 
 using Assets;
 
+using UI;
+
 namespace Game.UI
 {
 	public partial class FirstDayStartPopup
@@ -83,7 +85,7 @@ namespace Game.UI
 			// The window is centred with a 15 px downward shift. On an 1136x640 screen this gives
 			// x = (1136-800)/2 = 168 and y = (640-350)/2 + 15 = 160.
 			__dfPanel__2.RelativePosition = new Vector3 ((__dfPanel__0.Width - __dfPanel__2.Width) / 2f, ((__dfPanel__0.Height - __dfPanel__2.Height) / 2f) + (15.00000f), (0.00000f));
-			var uiWindowBackground = __dfPanel__2.AddControl<global::UI.UIWindowBackground> ();
+			var uiWindowBackground = __dfPanel__2.AddControl<UIWindowBackground> ();
 			uiWindowBackground.IsInteractive = false;
 			uiWindowBackground.Atlas = __atlas;
 			var __font = (Resources.Load ("UI/IxdadorHolland-38") as GameObject).GetComponent<dfFontBase> ();
@@ -103,7 +105,7 @@ namespace Game.UI
 			uiWindowBackground.OverlayLeftOffset = new Vector3 ((-7.00000f), (-31.00000f));
 			uiWindowBackground.OverlayRightOffset = new Vector3 ((7.00000f), (-28.00000f));
 			uiWindowBackground.name = "windowBackground";
-			uiWindowBackground.ViewOptions = global::UI.UIWindowBackground.Options.OverlayLeft | global::UI.UIWindowBackground.Options.OverlayRight;
+			uiWindowBackground.ViewOptions = UIWindowBackground.Options.OverlayLeft | UIWindowBackground.Options.OverlayRight;
 			uiWindowBackground.Width = __dfPanel__2.Width * 100.00000f / 100f;
 			uiWindowBackground.Height = __dfPanel__2.Height * 100.00000f / 100f;
 			uiWindowBackground.RelativePosition = new Vector3 ((0.00000f), (0.00000f), (0.00000f));
@@ -116,13 +118,13 @@ namespace Game.UI
 			__dfSlicedSprite__4.Width = 390.00000f;
 			__dfSlicedSprite__4.Height = 46.00000f;
 			__dfSlicedSprite__4.RelativePosition = new Vector3 ((355.00000f), (200.00000f), (0.00000f));
-			var uiSpriteGlintFX__5 = __dfPanel__2.AddControl<global::UI.SpriteGlintFx> ();
+			var uiSpriteGlintFX__5 = __dfPanel__2.AddControl<SpriteGlintFx> ();
 			uiSpriteGlintFX__5.Atlas = __atlas;
 			uiSpriteGlintFX__5.AllowSignalEvents = false;
 			uiSpriteGlintFX__5.SpriteName = "icon-coin-small";
 			uiSpriteGlintFX__5.name = "goalCoinsIcon";
 			uiSpriteGlintFX__5.RelativePosition = new Vector3 ((355.00000f), (40.00000f), (0.00000f));
-			var uiSpriteGlintFX__6 = __dfPanel__2.AddControl<global::UI.SpriteGlintFx> ();
+			var uiSpriteGlintFX__6 = __dfPanel__2.AddControl<SpriteGlintFx> ();
 			uiSpriteGlintFX__6.Atlas = __atlas;
 			uiSpriteGlintFX__6.AllowSignalEvents = false;
 			uiSpriteGlintFX__6.SpriteName = "icon-coin-small";

@@ -8,7 +8,6 @@ using Assets;
 using Configs;
 using Game.Characters;
 using Game.Core;
-using Game.Tutorial;
 using UI;
 using Events;
 using Saves;
@@ -314,7 +313,7 @@ namespace Game.UI
 
 			for( int i = 0; i < itemButtonControls.Count; i++ )
 			{
-				ScaleOutControl( itemButtonControls[i], fxDelay: i * 0.04f );
+				ScaleOutControl( itemButtonControls[i], delay: i * 0.04f );
 			}
 
 			// For example, 10 enabled tags add 0.4 s to ScaleDuration. The close never happens
@@ -598,7 +597,7 @@ namespace Game.UI
 			itemButton.transform.localScale = itemButtonScale;
 			if( isAnimated && itemButton.IsEnabled )
 			{
-				ScaleInControl( itemButton, fxDelay: fxCounter++ * 0.04f );
+				ScaleInControl( itemButton, delay: fxCounter++ * 0.04f );
 			}
 
 			int positionIndex = 0;

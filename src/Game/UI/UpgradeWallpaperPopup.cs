@@ -181,7 +181,7 @@ namespace Game.UI
                 // at once.
                 Saves.UserProfile.Current.WallpaperId = equippedWallpaperId = selectedWallpaperId;
                 HidePrice();
-                Game.Utils.StatUtil.WallpaperEquppied(equippedWallpaperId);
+                global::Utils.StatUtil.WallpaperEquppied(equippedWallpaperId);
             }
             else {
                 ShowPrice(wallpaperConfig.CoinPrice, wallpaperConfig.CrystalPrice);
@@ -248,7 +248,7 @@ namespace Game.UI
 
             wallpaperList.SetTickVisibility(wallpaperList.SelectedIndex, true);
             ShowSold();
-            Game.Utils.StatUtil.WallpaperPurchased(equippedWallpaperId);
+            global::Utils.StatUtil.WallpaperPurchased(equippedWallpaperId);
         }
 
         protected override void InitializeControl()

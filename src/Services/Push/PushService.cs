@@ -1,5 +1,5 @@
 using Services.Push.Impl;
-using Utils.GameObjectUtil;
+using static Utils.GameObjectUtil;
 
 namespace Services.Push {
     public static class PushService {

@@ -1,7 +1,7 @@
 using System;
 
 using Configs;
-using Services.Events;
+using Events;
 using Services.Store.Impl;
 using UnityEngine;
 using Utils;

@@ -4,7 +4,7 @@ using System;
 
 using Utils;
 
-using EventArgs = Services.Events.EventArgs;
+using EventArgs = System.EventArgs;
 
 namespace Services.Store.Impl {
     /// <summary>

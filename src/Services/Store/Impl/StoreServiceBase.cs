@@ -3,10 +3,10 @@ using System.Text.RegularExpressions;
 
 using System.Collections.Generic;
 
-using Services.Events;
+using Events;
 using UnityEngine;
 
-using EventArgs = Services.Events.EventArgs;
+using EventArgs = System.EventArgs;
 
 namespace Services.Store.Impl {
     /// <summary>
