@@ -107,7 +107,7 @@ namespace Assets
 	    public struct AssetBundleManifest
 	    {
 	        [XmlArray("AssetsIds"), XmlArrayItem("AssetId")]
-	        public readonly string[] AssetsIds;
+	        public string[] AssetsIds;
 	    }
         
         private static readonly XmlSerializer ManifestSerializer = new XmlSerializer(typeof(AssetBundleManifest));

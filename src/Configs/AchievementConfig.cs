@@ -7,6 +7,6 @@ namespace Configs
         /// Read from the XML element AchivementId_GooglePlay.
         /// </summary>
         [System.Xml.Serialization.XmlElementAttribute("AchivementId_GooglePlay")]
-        public String AchivementId { get; private set; }
+        public String AchivementId { get; set; }
     }
 }

@@ -24,12 +24,12 @@ namespace Configs
             WrapMode = WrapMode.Default;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
 
-        public string ClipId { get; private set; }
+        public string ClipId { get; set; }
 
-        public float Speed { get; private set; }
+        public float Speed { get; set; }
 
-        public WrapMode WrapMode { get; private set; }
+        public WrapMode WrapMode { get; set; }
     }
 }

@@ -12,21 +12,21 @@ namespace Configs
             IsHiddenUntilOwned = false;
         }
 
-        public string BodyModelId { get; private set; }
+        public string BodyModelId { get; set; }
 
-        public string BodyTextureId { get; private set; }
+        public string BodyTextureId { get; set; }
 
-        public string HeadTextureId { get; private set; }
+        public string HeadTextureId { get; set; }
 
-        public string ExtraModelId { get; private set; }
+        public string ExtraModelId { get; set; }
 
-        public string IconTextureId { get; private set; }
+        public string IconTextureId { get; set; }
 
-        public int CoinPrice { get; private set; }
+        public int CoinPrice { get; set; }
 
-        public int CrystalPrice { get; private set; }
+        public int CrystalPrice { get; set; }
 
-        public bool IsHiddenUntilOwned { get; private set; }
+        public bool IsHiddenUntilOwned { get; set; }
 
         public void MergeAssetIds(ICollection<string> assetIds)
         {

@@ -12,7 +12,7 @@ namespace Configs
             IsHiddenUntilOwned = false;
         }
 
-        public string ModelId { get; private set; }
+        public string ModelId { get; set; }
 
         [System.Xml.Serialization.XmlArrayAttribute("ModelIds")]
         [System.Xml.Serialization.XmlArrayItemAttribute("ModelId")]
@@ -21,19 +21,19 @@ namespace Configs
             // The getter throws, so code must read ModelIds. This member exists only so the XML
             // serializer can set the list.
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { ModelIds = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
+            set { ModelIds = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
         }
 
         [System.Xml.Serialization.XmlIgnore]
         public IList<string> ModelIds { get; private set; }
 
-        public string IconTextureId { get; private set; }
+        public string IconTextureId { get; set; }
 
-        public int CoinPrice { get; private set; }
+        public int CoinPrice { get; set; }
 
-        public int CrystalPrice { get; private set; }
+        public int CrystalPrice { get; set; }
 
-        public bool IsHiddenUntilOwned { get; private set; }
+        public bool IsHiddenUntilOwned { get; set; }
 
         public void MergeAssetIds(ICollection<string> assetIds)
         {

@@ -9,12 +9,12 @@ namespace Configs
         /// <summary>
         /// Identifies the booster type by name.
         /// </summary>
-        public string TypeName { get; private set; }
+        public string TypeName { get; set; }
 
-        public string IconTextureId { get; private set; }
+        public string IconTextureId { get; set; }
 
-        public int CrystalPrice { get; private set; }
+        public int CrystalPrice { get; set; }
 
-        public string Description { get; private set; }
+        public string Description { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace Configs
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // The array from XML is stored directly, without a read-only wrapper.
-            private set { upgrades = value; }
+            set { upgrades = value; }
         }
     }
 }

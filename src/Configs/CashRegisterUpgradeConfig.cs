@@ -13,14 +13,14 @@ namespace Configs
         /// Label and effect positions, in the same vector form as the config file, for this upgrade
         /// level.
         /// </summary>
-        public Vector3 MoneyGoalLabelPosition { get; private set; }
+        public Vector3 MoneyGoalLabelPosition { get; set; }
 
-        public Vector3 MoneyGoalLabelDirection { get; private set; }
+        public Vector3 MoneyGoalLabelDirection { get; set; }
 
-        public Vector3 MoneyEarnedLabelPosition { get; private set; }
+        public Vector3 MoneyEarnedLabelPosition { get; set; }
 
-        public Vector3 MoneyEarnedLabelDirection { get; private set; }
+        public Vector3 MoneyEarnedLabelDirection { get; set; }
 
-        public Vector3 EarnedEffectEndPosition { get; private set; }
+        public Vector3 EarnedEffectEndPosition { get; set; }
     }
 }

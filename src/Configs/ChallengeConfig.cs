@@ -11,15 +11,15 @@ namespace Configs
             Hint = null;
         }
 
-        public string TypeName { get; private set; }
+        public string TypeName { get; set; }
 
-        public string IconTextureId { get; private set; }
+        public string IconTextureId { get; set; }
 
-        public string Description { get; private set; }
+        public string Description { get; set; }
 
-        public string Hint { get; private set; }
+        public string Hint { get; set; }
 
-        public string RewardId { get; private set; }
+        public string RewardId { get; set; }
 
         /// <summary>
         /// Arguments of mixed types. Each element name chooses its type: string, float, int,
@@ -36,7 +36,7 @@ namespace Configs
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // Exposed only as a read-only list, so the loaded args cannot be changed through Args.
-            private set { Args = new System.Collections.ObjectModel.ReadOnlyCollection<object>(value); }
+            set { Args = new System.Collections.ObjectModel.ReadOnlyCollection<object>(value); }
         }
 
         [System.Xml.Serialization.XmlIgnore]

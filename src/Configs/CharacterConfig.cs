@@ -9,13 +9,13 @@ namespace Configs
         {
         }
 
-        public string MainModelId { get; private set; }
+        public string MainModelId { get; set; }
 
-        public string BodyTextureId { get; private set; }
+        public string BodyTextureId { get; set; }
 
-        public string HeadTextureId { get; private set; }
+        public string HeadTextureId { get; set; }
 
-        public CharacterFeature Feature { get; private set; }
+        public CharacterFeature Feature { get; set; }
 
         [System.Xml.Serialization.XmlArrayAttribute("Props")]
         [System.Xml.Serialization.XmlArrayItemAttribute("CharacterPropConfig")]
@@ -25,7 +25,7 @@ namespace Configs
             {
                 throw new System.InvalidOperationException("Cannot retrieve property directly.");
             }
-            private set
+            set
             {
                 // Props and AnimationIds stay null when their XML element is absent. Callers check
                 // for null before using them.
@@ -41,7 +41,7 @@ namespace Configs
         public string[] _AnimationIds
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { AnimationIds = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
+            set { AnimationIds = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
         }
 
         [System.Xml.Serialization.XmlIgnore]

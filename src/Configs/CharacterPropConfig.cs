@@ -8,13 +8,13 @@ namespace Configs
         public string ModelId
         {
             get;
-            private set;
+            set;
         }
 
         public string ParentName
         {
             get;
-            private set;
+            set;
         }
 
         public void MergeAssetIds(System.Collections.Generic.ICollection<string> assetIds)

@@ -18,7 +18,7 @@ namespace Configs
                 // and code reads the list through the base class.
                 throw new System.InvalidOperationException("Cannot retrieve property directly.");
             }
-            private set
+            set
             {
                 this.upgrades = value;
             }

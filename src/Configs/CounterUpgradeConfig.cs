@@ -31,7 +31,7 @@ namespace Configs
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // Wrapped read-only so callers cannot change the shared cached config. A null array
             // from the serializer makes this constructor throw.
-            private set { counterPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
+            set { counterPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
     }

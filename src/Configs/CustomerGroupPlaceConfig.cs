@@ -32,7 +32,7 @@ namespace Configs
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // The array gets a read-only wrapper so the cached shared config cannot be changed
             // through it.
-            private set { singleGroup = new ReadOnlyCollection<Vector3>(value); }
+            set { singleGroup = new ReadOnlyCollection<Vector3>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -51,7 +51,7 @@ namespace Configs
         public Vector3[] _DoubleGroup
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { doubleGroup = new ReadOnlyCollection<Vector3>(value); }
+            set { doubleGroup = new ReadOnlyCollection<Vector3>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
     }

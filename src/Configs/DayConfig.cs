@@ -25,7 +25,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Configs
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // Read-only wrapper so the cached shared config cannot be changed. A null array from
             // the serializer makes this constructor throw.
-            private set { this.AssetIds = new ReadOnlyCollection<string>(value); }
+            set { this.AssetIds = new ReadOnlyCollection<string>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -68,7 +68,7 @@ namespace Configs
         public string[] _CustomerIds
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.CustomerIds = new ReadOnlyCollection<string>(value); }
+            set { this.CustomerIds = new ReadOnlyCollection<string>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -87,7 +87,7 @@ namespace Configs
         public string[] _FoodIds
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.FoodIds = new ReadOnlyCollection<string>(value); }
+            set { this.FoodIds = new ReadOnlyCollection<string>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -99,7 +99,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public int Goal
@@ -140,7 +140,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public int ExpertGoal
@@ -148,7 +148,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public float CustomerAppearDelay
@@ -156,7 +156,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public float CustomerCoupleAppearChance
@@ -164,7 +164,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public float CustomerPatienceDelay
@@ -172,7 +172,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public DayFeature Feature
@@ -202,7 +202,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string ForcedShopHintTypeName
@@ -210,7 +210,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>

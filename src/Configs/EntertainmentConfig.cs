@@ -20,7 +20,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 ColliderCenter
@@ -28,7 +28,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 ColliderSize
@@ -36,7 +36,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public ItemFeature Feature
@@ -44,7 +44,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string OrderTextureId
@@ -25,7 +25,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Rect OrderTextureRect
@@ -33,7 +33,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public FoodFeature Feature
@@ -41,7 +41,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public int Price
@@ -49,7 +49,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         [XmlIgnore]
@@ -43,7 +43,7 @@ namespace Configs
         public string[] _DayIds
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.DayIds = new ReadOnlyCollection<string>(value); }
+            set { this.DayIds = new ReadOnlyCollection<string>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 

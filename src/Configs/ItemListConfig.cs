@@ -26,7 +26,7 @@ namespace Configs
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // Null in the XML makes the wrapper throw. If the element is missing, ConfigIds stays
             // null.
-            private set { this.ConfigIds = new ReadOnlyCollection<string>(value); }
+            set { this.ConfigIds = new ReadOnlyCollection<string>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
     }

@@ -35,7 +35,7 @@ namespace Configs
         public LocationPlaceConfig[] _EntertainmentPlaces
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.EntertainmentPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
+            set { this.EntertainmentPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -54,7 +54,7 @@ namespace Configs
         public CustomerGroupPlaceConfig[] _CustomerQueue
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.customerQueue = new ReadOnlyCollection<CustomerGroupPlaceConfig>(value); }
+            set { this.customerQueue = new ReadOnlyCollection<CustomerGroupPlaceConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -63,7 +63,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public LocationPlaceConfig EntrancePlaceConfig
@@ -71,7 +71,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public LocationPlaceConfig CounterPlaceConfig
@@ -79,7 +79,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string BackWallMeshName
@@ -87,7 +87,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string LeftWallMeshName
@@ -95,7 +95,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string RightWallMeshName
@@ -103,7 +103,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string RugId
@@ -111,7 +111,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string CurtainId
@@ -119,7 +119,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string WallPictureId
@@ -139,7 +139,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string CeilingLightId
@@ -147,7 +147,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string TableLayoutId
@@ -155,7 +155,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string CashRegisterId
@@ -163,7 +163,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string TrashBinId
@@ -171,7 +171,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string ClockId
@@ -179,7 +179,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string SpecialFoodUpgradeId
@@ -187,7 +187,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string SpecialFoodId
@@ -195,7 +195,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 CashRegisterPosition
@@ -214,7 +214,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 TrashBinPosition
@@ -222,7 +222,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 ClosedSignPosition
@@ -230,7 +230,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 WaiterStartPosition
@@ -238,7 +238,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
     }
 }

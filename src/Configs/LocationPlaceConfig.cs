@@ -56,7 +56,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 Rotation
@@ -64,7 +64,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 Direction
@@ -72,7 +72,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 Target
@@ -80,7 +80,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 ColliderSize
@@ -88,7 +88,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string ModelId
@@ -24,7 +24,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         [XmlIgnore]
@@ -42,10 +42,10 @@ namespace Configs
         [XmlArrayItem(typeof(PropActions.CreateAnimationController))]
         [XmlArrayItem(typeof(PropActions.SetRenderQueue))]
         [XmlArrayItem(typeof(PropActions.SetLayer))]
-        public IPropAction[] _Actions
+        public object[] _Actions
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.Actions = new ReadOnlyCollection<IPropAction>(value); }
+            set { this.Actions = new ReadOnlyCollection<IPropAction>(System.Array.ConvertAll(value, action => (IPropAction)action)); }
         }
         /***** END SERIALIZATION ONLY *****/
 

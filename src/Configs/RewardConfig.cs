@@ -16,7 +16,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public int Amount
@@ -24,7 +24,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string MaleAvatarPropId
@@ -44,7 +44,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string FemaleAvatarPropId
@@ -52,7 +52,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string Description
@@ -60,7 +60,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 Rotation
@@ -28,7 +28,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public float FieldOfView
@@ -36,7 +36,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public string StringParameter
@@ -44,7 +44,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
     }
 }

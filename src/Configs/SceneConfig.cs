@@ -26,7 +26,7 @@ namespace Configs
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // Wrapped so the shared cached config cannot be changed. A null array from the
             // serializer makes this constructor throw.
-            private set { this.Props = new ReadOnlyCollection<PropConfig>(value); }
+            set { this.Props = new ReadOnlyCollection<PropConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -60,7 +60,7 @@ namespace Configs
         public ScenePlaceConfig[] _Places
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.Places = new ReadOnlyCollection<ScenePlaceConfig>(value); }
+            set { this.Places = new ReadOnlyCollection<ScenePlaceConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -80,7 +80,7 @@ namespace Configs
         public SceneCameraViewConfig[] _CameraViews
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.CameraViews = new ReadOnlyCollection<SceneCameraViewConfig>(value); }
+            set { this.CameraViews = new ReadOnlyCollection<SceneCameraViewConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
     }

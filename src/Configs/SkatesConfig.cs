@@ -14,7 +14,7 @@ namespace Configs
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
             // Stored straight into the base field without a read-only wrapper.
-            private set { this.upgrades = value; }
+            set { this.upgrades = value; }
         }
         /***** END SERIALIZATION ONLY *****/
     }

@@ -26,7 +26,7 @@ namespace Configs
         public LocationPlaceConfig[] _SeatPlaces
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.SeatPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
+            set { this.SeatPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -45,7 +45,7 @@ namespace Configs
         public LocationPlaceConfig[] _WaiterPlaces
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.WaiterPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
+            set { this.WaiterPlaces = new ReadOnlyCollection<LocationPlaceConfig>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -65,7 +65,7 @@ namespace Configs
         public Vector3[] _FoodPositions
         {
             get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-            private set { this.FoodPositions = new ReadOnlyCollection<Vector3>(value); }
+            set { this.FoodPositions = new ReadOnlyCollection<Vector3>(value); }
         }
         /***** END SERIALIZATION ONLY *****/
 
@@ -74,7 +74,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 ColliderSize
@@ -82,7 +82,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 ChairColliderSize
@@ -101,7 +101,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 MoneyPosition
@@ -109,7 +109,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 TopItemPosition
@@ -117,7 +117,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 FxPosition
@@ -125,7 +125,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public Vector3 CreeperPosition
@@ -133,7 +133,7 @@ namespace Configs
             get;
 
             // Serialization only
-            private set;
+            set;
         }
     }
 }

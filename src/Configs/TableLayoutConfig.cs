@@ -22,7 +22,7 @@ namespace Configs
 			// The getter always throws, so these arrays exist only for deserialization; read the
 			// typed upgrades through GetUpgrade instead.
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { upgrades = value; }
+			set { upgrades = value; }
 		}
 		
 		[XmlIgnore]
@@ -35,7 +35,7 @@ namespace Configs
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
 			// The XML array is wrapped read-only, so callers can index positions but never replace
 			// or add entries.
-			private set { TablePositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { TablePositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -46,7 +46,7 @@ namespace Configs
 		public bool[] _TableDecorations
 		{
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { TableDecorations = new System.Collections.ObjectModel.ReadOnlyCollection<bool>(value); }
+			set { TableDecorations = new System.Collections.ObjectModel.ReadOnlyCollection<bool>(value); }
 		}
 		
 		[XmlIgnore]
@@ -57,16 +57,16 @@ namespace Configs
 		public int[] _TableInputPriorities
 		{
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { TableInputPriorities = new System.Collections.ObjectModel.ReadOnlyCollection<int>(value); }
+			set { TableInputPriorities = new System.Collections.ObjectModel.ReadOnlyCollection<int>(value); }
 		}
 		
 		/// <summary>
 		/// Ids of the table, chair and decoration used at each position of the layout.
 		/// </summary>
-		public string TableId { get; private set; }
+		public string TableId { get; set; }
 		
-		public string ChairId { get; private set; }
+		public string ChairId { get; set; }
 		
-		public string DecorationId { get; private set; }
+		public string DecorationId { get; set; }
 	}
 }

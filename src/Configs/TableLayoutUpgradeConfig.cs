@@ -20,7 +20,7 @@ namespace Configs
 			AddFoodPrice = 0;
 		}
 		
-		public PropConfig Prop { get; private set; }
+		public PropConfig Prop { get; set; }
 		
 		[XmlIgnore]
 		public IList<PropConfig> Props { get; private set; }
@@ -37,7 +37,7 @@ namespace Configs
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
 			// Write-only array for the serializer; readers use the read-only TableIndices list.
-			private set { TableIndices = new System.Collections.ObjectModel.ReadOnlyCollection<int>(value); }
+			set { TableIndices = new System.Collections.ObjectModel.ReadOnlyCollection<int>(value); }
 		}
 		
 		[XmlIgnore]
@@ -48,7 +48,7 @@ namespace Configs
 		public Vector3[] _ShopTagPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { ShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { ShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -59,7 +59,7 @@ namespace Configs
 		public Vector3[] _ShopPurchaseEffectPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { ShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { ShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -70,7 +70,7 @@ namespace Configs
 		public Vector3[] _TableShopTagPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { TableShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { TableShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -81,7 +81,7 @@ namespace Configs
 		public Vector3[] _TableShopPurchaseEffectPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { TableShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { TableShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -92,7 +92,7 @@ namespace Configs
 		public Vector3[] _ChairShopTagPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { ChairShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { ChairShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -103,7 +103,7 @@ namespace Configs
 		public Vector3[] _ChairShopPurchaseEffectPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { ChairShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { ChairShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -114,7 +114,7 @@ namespace Configs
 		public Vector3[] _DecorationShopTagPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { DecorationShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { DecorationShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -125,18 +125,18 @@ namespace Configs
 		public Vector3[] _DecorationShopPurchaseEffectPositions
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { DecorationShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { DecorationShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
-		public string Description { get; private set; }
+		public string Description { get; set; }
 		
-		public int CoinPrice { get; private set; }
+		public int CoinPrice { get; set; }
 		
-		public int CrystalPrice { get; private set; }
+		public int CrystalPrice { get; set; }
 		
-		public float CustomerPatienceModifier { get; private set; }
+		public float CustomerPatienceModifier { get; set; }
 		
-		public int AddFoodPrice { get; private set; }
+		public int AddFoodPrice { get; set; }
 		
 		/// <summary>
 		/// Not read from XML, so it always stays false here.

@@ -14,10 +14,10 @@ namespace Configs
 			Scale = Vector3.one;
 		}
 
-		public Vector3 Position { get; private set; }
+		public Vector3 Position { get; set; }
 
-		public Vector3 Rotation { get; private set; }
+		public Vector3 Rotation { get; set; }
 
-		public Vector3 Scale { get; private set; }
+		public Vector3 Scale { get; set; }
 	}
 }

@@ -17,7 +17,7 @@ namespace Configs
 		public TrashBinUpgradeConfig[] _Upgrades
 		{
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { upgrades = value; }
+			set { upgrades = value; }
 		}
 	}
 }

@@ -12,14 +12,14 @@ namespace Configs
 		{
 		}
 
-		public Vector3 TargetPosition { get; private set; }
+		public Vector3 TargetPosition { get; set; }
 
-		public Vector3 FxPosition { get; private set; }
+		public Vector3 FxPosition { get; set; }
 
-		public Vector3 ColliderCenter { get; private set; }
+		public Vector3 ColliderCenter { get; set; }
 
-		public Vector3 ColliderSize { get; private set; }
+		public Vector3 ColliderSize { get; set; }
 
-		public float PenaltyPercent { get; private set; }
+		public float PenaltyPercent { get; set; }
 	}
 }

@@ -22,7 +22,7 @@ namespace Configs
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
 			// An absent Animations element leaves this null, so callers must check before
 			// iterating.
-			private set { Animations = new System.Collections.ObjectModel.ReadOnlyCollection<UICharacterAnimationConfig>(value); }
+			set { Animations = new System.Collections.ObjectModel.ReadOnlyCollection<UICharacterAnimationConfig>(value); }
 		}
 
 		[XmlIgnore]
@@ -33,7 +33,7 @@ namespace Configs
 		public string[] _SpeechSounds
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { SpeechSounds = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
+			set { SpeechSounds = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
 		}
 	}
 
@@ -46,7 +46,7 @@ namespace Configs
 		{
 		}
 
-		public string Name { get; private set; }
+		public string Name { get; set; }
 
 		[XmlIgnore]
 		public IList<UICharacterFrameConfig> Frames { get; private set; }
@@ -55,7 +55,7 @@ namespace Configs
 		public UICharacterFrameConfig[] _Frames
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { Frames = new System.Collections.ObjectModel.ReadOnlyCollection<UICharacterFrameConfig>(value); }
+			set { Frames = new System.Collections.ObjectModel.ReadOnlyCollection<UICharacterFrameConfig>(value); }
 		}
 	}
 
@@ -68,7 +68,7 @@ namespace Configs
 		{
 		}
 
-		public float Time { get; private set; }
+		public float Time { get; set; }
 
 		[XmlIgnore]
 		public IList<string> VisibleSpriteNames { get; private set; }
@@ -80,7 +80,7 @@ namespace Configs
 		public string[] _VisibleSpriteNames
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { VisibleSpriteNames = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
+			set { VisibleSpriteNames = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
 		}
 
 		[XmlIgnore]
@@ -90,7 +90,7 @@ namespace Configs
 		public string[] _HiddenSpriteNames
 		{
 			get { throw new System.InvalidOperationException("Cannot retrieve property directly."); }
-			private set { HiddenSpriteNames = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
+			set { HiddenSpriteNames = new System.Collections.ObjectModel.ReadOnlyCollection<string>(value); }
 		}
 	}
 }

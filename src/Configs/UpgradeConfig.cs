@@ -20,7 +20,7 @@ namespace Configs
 			AddFoodPrice = 0;
 		}
 
-		public PropConfig Prop { get; private set; }
+		public PropConfig Prop { get; set; }
 
 		[XmlIgnore]
 		public IList<PropConfig> Props { get; private set; }
@@ -30,20 +30,20 @@ namespace Configs
 		public PropConfig[] _Props
 		{
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { Props = new System.Collections.ObjectModel.ReadOnlyCollection<PropConfig>(value); }
+			set { Props = new System.Collections.ObjectModel.ReadOnlyCollection<PropConfig>(value); }
 		}
 
-		public int CoinPrice { get; private set; }
+		public int CoinPrice { get; set; }
 
-		public int CrystalPrice { get; private set; }
+		public int CrystalPrice { get; set; }
 
-		public float CustomerPatienceModifier { get; private set; }
+		public float CustomerPatienceModifier { get; set; }
 
-		public int AddFoodPrice { get; private set; }
+		public int AddFoodPrice { get; set; }
 
-		public bool IsHiddenInLocation { get; private set; }
+		public bool IsHiddenInLocation { get; set; }
 
-		public string Description { get; private set; }
+		public string Description { get; set; }
 		
 		[XmlIgnore]
 		public IList<Vector3> ShopTagPositions { get; private set; }
@@ -53,7 +53,7 @@ namespace Configs
 		public Vector3[] _ShopTagPositions
 		{
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { ShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { ShopTagPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		[XmlIgnore]
@@ -64,7 +64,7 @@ namespace Configs
 		public Vector3[] _ShopPurchaseEffectPositions
 		{
 			get { throw new InvalidOperationException("Cannot retrieve property directly."); }
-			private set { ShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
+			set { ShopPurchaseEffectPositions = new System.Collections.ObjectModel.ReadOnlyCollection<Vector3>(value); }
 		}
 		
 		public virtual void MergeAssetIds(ICollection<string> assetIds)

@@ -16,19 +16,19 @@ namespace Configs
 			CrystalPrice = 0;
 		}
 
-		public string BaseTextureId { get; private set; }
+		public string BaseTextureId { get; set; }
 
-		public string BackWallTextureId { get; private set; }
+		public string BackWallTextureId { get; set; }
 
-		public string SideWallTextureId { get; private set; }
+		public string SideWallTextureId { get; set; }
 
-		public string IconTextureId { get; private set; }
+		public string IconTextureId { get; set; }
 
-		public Vector2 BaseTextureScale { get; private set; }
+		public Vector2 BaseTextureScale { get; set; }
 
-		public int CoinPrice { get; private set; }
+		public int CoinPrice { get; set; }
 
-		public int CrystalPrice { get; private set; }
+		public int CrystalPrice { get; set; }
 
 		/// <summary>
 		/// The icon texture is not merged, so it is not preloaded with the other textures.

@@ -19,7 +19,7 @@ namespace Configs.PropActions
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public void Apply(GameObject gameObject)

@@ -17,7 +17,7 @@ namespace Configs.PropActions
             get;
 
             // Serialization only
-            private set;
+            set;
         }
 
         public void Apply(GameObject gameObject)
