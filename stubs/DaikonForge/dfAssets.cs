@@ -1,7 +1,7 @@
 // Stand-in for Daikon Forge GUI (dfGUI): dfAtlas and the fonts, components on Resources prefabs
 // ("UI/UIAtlas", "UI/WalibiHolland-32", ...). No textures or glyphs: an atlas knows the sprites
-// listed in Items (any other name gives a zero-size sprite), and a font measures text at a fixed
-// pitch of half its line height per character.
+// listed in Items (given in prefab lines through Sprites; any other name gives a zero-size
+// sprite), and a font measures text at a fixed pitch of half its line height per character.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -37,6 +37,41 @@ public class dfAtlas : MonoBehaviour
 	public int Count
 	{
 		get { return Items.Count; }
+	}
+
+	/// <summary>
+	/// The stand-in's way to give sprite sizes in prefab lines (Items can't be written there): one
+	/// "name:WxH" entry per sprite, e.g. ".: dfAtlas(Sprites=nav-arrow-1:64x96, icon-play-xlarge:80x80)".
+	/// Each entry adds or replaces the Items entry of that name.
+	/// </summary>
+	public string[] Sprites
+	{
+		get
+		{
+			var entries = new string[Items.Count];
+			for (int i = 0; i < Items.Count; i++)
+				entries[i] = Items[i].name + ":" + Items[i].sizeInPixels.x + "x" + Items[i].sizeInPixels.y;
+			return entries;
+		}
+		set
+		{
+			foreach (var entry in value)
+			{
+				int colon = entry.LastIndexOf(':');
+				var size = colon < 0 ? null : entry.Substring(colon + 1).Split('x');
+				if (size == null || size.Length != 2)
+					throw new System.FormatException("Atlas sprite entry is not name:WxH: " + entry);
+				var item = new ItemInfo
+				{
+					name = entry.Substring(0, colon).Trim(),
+					sizeInPixels = new Vector2(
+						float.Parse(size[0], System.Globalization.CultureInfo.InvariantCulture),
+						float.Parse(size[1], System.Globalization.CultureInfo.InvariantCulture))
+				};
+				Items.RemoveAll(x => x.name == item.name);
+				Items.Add(item);
+			}
+		}
 	}
 }
 

@@ -193,8 +193,20 @@ public class dfTiledSprite : dfSprite
 public class dfTextureSprite : dfControl
 {
 	private float fillAmount = 1f;
+	private Texture texture;
 
-	public Texture Texture { get; set; }
+	/// <summary>A control without a size takes the texture's size.</summary>
+	public Texture Texture
+	{
+		get { return texture; }
+		set
+		{
+			texture = value;
+			if (value != null && Size == Vector2.zero)
+				Size = new Vector2(value.width, value.height);
+		}
+	}
+
 	public Material Material { get; set; }
 	public dfSpriteFlip Flip { get; set; }
 

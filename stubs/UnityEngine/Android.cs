@@ -33,6 +33,8 @@ namespace UnityEngine
             return h;
         }
 
+        public static void Clear() { table.Clear(); }
+
         public static object Get(IntPtr h)
         {
             object o;

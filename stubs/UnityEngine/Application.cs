@@ -18,7 +18,15 @@ namespace UnityEngine
         private static int targetFrameRateField = -1;
         internal static bool quitRequested;
 
-        public static string persistentDataPath { get { return Settings.persistentDataPath; } }
+        /// <summary>The configured folder; made if missing, as Unity guarantees it exists.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(Settings.persistentDataPath)) System.IO.Directory.CreateDirectory(Settings.persistentDataPath);
+                return Settings.persistentDataPath;
+            }
+        }
         public static string streamingAssetsPath { get { return Settings.streamingAssetsPath; } }
         public static string dataPath { get { return System.IO.Path.GetDirectoryName(Settings.resourcesRoot); } }
 
@@ -126,12 +134,16 @@ namespace UnityEngine
 
         public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString(), "Error: "); }
 
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString(), "Exception: "); }
+        public static void LogException(Exception exception)
+        {
+            Console.Out.WriteLine("Exception: " + exception);
+            Application.CallLogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+        }
 
         private static void Write(LogType type, string text, string prefix)
         {
             Console.Out.WriteLine(prefix + text);
-            Application.CallLogCallback(text, type == LogType.Exception || type == LogType.Error ? Environment.StackTrace : "", type);
+            Application.CallLogCallback(text, type == LogType.Error ? Environment.StackTrace : "", type);
         }
     }
 

@@ -17,9 +17,8 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, true) { }
-
-        internal GameObject(string name, bool register)
+        /// <summary>A new active root object in the scene (a template holder while an asset file is being read).</summary>
+        public GameObject(string name)
         {
             this.name = name;
             template = Engine.templateDepth > 0;

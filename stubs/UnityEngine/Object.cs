@@ -153,7 +153,7 @@ namespace UnityEngine
 
         private static GameObject CopyHierarchy(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(src.name, false);
+            var copy = new GameObject(src.name);
             copy.activeSelfField = src.activeSelfField;
             copy.tag = src.tag;
             copy.layer = src.layer;

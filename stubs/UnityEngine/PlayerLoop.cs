@@ -29,6 +29,8 @@ namespace UnityEngine
         private static string pendingLevel;
         internal static bool inFrame;
         internal static bool rethrow;
+        /// <summary>While a scene is being built, Awake waits until every object of it exists (as in Unity).</summary>
+        private static int awakeSuspended;
 
         private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> messageCache =
             new Dictionary<Type, Dictionary<string, MethodInfo>>();
@@ -91,7 +93,7 @@ namespace UnityEngine
 
         internal static void AwakeBehaviour(MonoBehaviour mb)
         {
-            if (mb.awoken || mb.destroyed) return;
+            if (mb.awoken || mb.destroyed || awakeSuspended > 0) return;
             mb.awoken = true;
             Send(mb, "Awake");
         }
@@ -135,6 +137,7 @@ namespace UnityEngine
             {
                 Time.BeginFrame(deltaTime);
                 Input.BeginFrame();
+                ProcessDestroys(); // destroys requested between frames (by the host) take effect now
                 behaviours.RemoveAll(b => b.destroyed);
                 ticked.RemoveAll(c => c.destroyed);
                 coroutines.RemoveAll(c => c.done);
@@ -286,7 +289,16 @@ namespace UnityEngine
             ProcessDestroys();
             loadedLevelName = name;
             loadedLevel = index;
-            if (scenes[index].Value != null) scenes[index].Value();
+            if (scenes[index].Value != null)
+            {
+                awakeSuspended++;
+                try { scenes[index].Value(); }
+                finally { awakeSuspended--; }
+                foreach (var go in sceneObjects.ToArray())
+                {
+                    if (!go.destroyed && go.transform.parentField == null) AwakeHierarchy(go);
+                }
+            }
             Broadcast("OnLevelWasLoaded", index);
         }
 
@@ -308,6 +320,7 @@ namespace UnityEngine
             loadedLevel = -1;
             constructingOwner = null;
             templateDepth = 0;
+            awakeSuspended = 0;
             inFrame = false;
         }
     }
@@ -389,6 +402,7 @@ namespace UnityEngine.StandIn
             Handheld.Reset();
             UnityEngine.Advertisements.Advertisement.Reset();
             Resources.Reset();
+            JavaHandles.Clear();
         }
     }
 
