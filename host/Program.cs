@@ -30,8 +30,9 @@ and wait; the frames never run on their own.
 
   click NAME        touch the centre of the visible GUI control NAME (Began one frame, Ended the next),
                     then 5 more frames
-  tap NAME          touch the screen point of the centre of the collider bounds of the active scene
-                    object NAME (a name or a path a/b/c), as click
+  tap NAME          touch the screen point of the centre of the collider bounds (its own, else a child's) of
+                    the active scene object NAME (a name, a path a/b/c, or NAME#N for the Nth of that
+                    name), as click
   flick left|right  a touch at the screen centre moving 300 px left or right over 3 frames, then 5 more
   wait SECONDS      run frames for that much game time
   ui                the visible GUI controls (names, types, screen rects, texts, sprites)
@@ -157,9 +158,10 @@ and wait; the frames never run on their own.
 
         private static void Tap(string name)
         {
-            var go = GameObject.Find(name);
+            var go = FindObject(name);
             if (go == null) { Console.WriteLine("no active object " + name); return; }
             var collider = go.GetComponent<Collider>();
+            if (collider == null) collider = go.GetComponentInChildren<Collider>();
             if (collider == null) { Console.WriteLine("no collider on " + name); return; }
             var camera = Camera.main;
             if (camera == null) { Console.WriteLine("no main camera"); return; }
@@ -167,6 +169,20 @@ and wait; the frames never run on their own.
             if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height)
                 Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} is off screen at {1:0},{2:0} (depth {3:0.##})", name, p.x, p.y, p.z));
             TouchAt(new Vector2(p.x, p.y));
+        }
+
+        /// <summary>"NAME#N" is the Nth active object of that name, in the order `objects` lists them; else GameObject.Find.</summary>
+        private static GameObject FindObject(string name)
+        {
+            int hash = name.LastIndexOf('#');
+            int index;
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out index)) return GameObject.Find(name);
+            name = name.Substring(0, hash);
+            foreach (var root in Player.RootObjects)
+                if (root.activeSelf)
+                    foreach (var t in root.GetComponentsInChildren<Transform>())
+                        if (t.name == name && --index == 0) return t.gameObject;
+            return null;
         }
 
         /// <summary>Began, Moved and Ended 150 px apart (300 px in all) on a horizontal line through the screen centre.</summary>
