@@ -17,6 +17,14 @@ public class dfLabel : dfControl
 	private bool wordWrap;
 	private RectOffset padding = new RectOffset();
 
+	/// <summary>A new label is 300 x 20 until the layout code sizes it; word-wrapped labels wrap at that width.</summary>
+	public override void Awake()
+	{
+		base.Awake();
+		if (Size == Vector2.zero)
+			Size = new Vector2(300f, 20f);
+	}
+
 	public dfAtlas Atlas
 	{
 		get
