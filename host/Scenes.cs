@@ -43,11 +43,12 @@ namespace Host
         {
             new GameObject("Game").AddComponent<global::Game.GameSceneController>();
             var astar = new GameObject("A*").AddComponent<AstarPath>();
-            // Covers the diner floor: 20 x 20 nodes of 1 unit centred at the origin.
-            astar.gridGraph.center = Vector3.zero;
-            astar.gridGraph.width = 20;
-            astar.gridGraph.depth = 20;
-            astar.gridGraph.nodeSize = 1f;
+            // Covers the diner floor of the location configs (x -200..200, z -420..160) and the queue
+            // and exit in front of it (to z 300): 24 x 38 nodes of 20 units.
+            astar.gridGraph.center = new Vector3(0f, 0f, -60f);
+            astar.gridGraph.width = 24;
+            astar.gridGraph.depth = 38;
+            astar.gridGraph.nodeSize = 20f;
         }
     }
 }

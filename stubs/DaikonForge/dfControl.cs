@@ -147,8 +147,11 @@ public class dfControl : MonoBehaviour
 		return Find<dfControl>(name);
 	}
 
+	/// <summary>The control itself when it has that name, else the nearest descendant of that name.</summary>
 	public T Find<T>(string name) where T : dfControl
 	{
+		if (this.name == name && this is T)
+			return (T)(dfControl)this;
 		var controls = Controls;
 		for (int i = 0; i < controls.Count; i++)
 		{
