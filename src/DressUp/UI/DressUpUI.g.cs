@@ -182,11 +182,11 @@ namespace DressUp.UI
 				titleLabel.OutlineColor = new Color32(255, 93, 150, 255);
 				titleLabel.name = "titleLabel";
 				titleLabel.RelativePosition = new Vector3(0, 30, 0);
-				// One tab per AvatarPropType, in a row 6 pixels apart; the selected tab shows the
+				// One tab per AvatarPropType, in a row 4 pixels apart that fills the window's width; the selected tab shows the
 				// pressed skin.
 				string[] tabNames = { "bodyTabButton", "headwearTabButton", "headAccessoryTabButton", "neckwearTabButton", "footwearTabButton" };
 				string[] tabIcons = { "icon-avatar-body", "icon-avatar-headwear", "icon-avatar-head-accessory", "icon-avatar-neckwear", "icon-avatar-footwear" };
-				float tabX = 30;
+				float tabX = 2;
 				for (int i = 0; i < tabNames.Length; i++)
 				{
 					UIButton tabButton = itemContainer.AddControl<UIButton>();
@@ -199,7 +199,7 @@ namespace DressUp.UI
 					tabButton.IconOffset = new Vector2(13, 13);
 					tabButton.name = tabNames[i];
 					tabButton.RelativePosition = new Vector3(tabX, 75, 0);
-					tabX += tabButton.Width + 6;
+					tabX += tabButton.Width + 4;
 				}
 				UIList itemList = itemContainer.AddControl<UIList>();
 				itemList.Atlas = atlas;
