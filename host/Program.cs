@@ -28,15 +28,16 @@ reads commands, one a line, from standard input (a file of commands may be piped
 with # are comments). Each command is printed back after ""> "". Time only advances in click, tap, flick
 and wait; the frames never run on their own.
 
-  click NAME        touch the centre of the visible GUI control NAME (Began one frame, Ended the next),
-                    then 5 more frames
+  click NAME        touch the centre of the visible GUI control NAME (the topmost of that name; NAME#N is the
+                    Nth in the order `ui` lists them) (Began one frame, Ended the next), then 5 more frames
   tap NAME          touch the screen point of the centre of the collider bounds (its own, else a child's) of
                     the active scene object NAME (a name, a path a/b/c, or NAME#N for the Nth of that
                     name), as click
   flick left|right  a touch at the screen centre moving 300 px left or right over 3 frames, then 5 more
   wait SECONDS      run frames for that much game time
   ui                the visible GUI controls (names, types, screen rects, texts, sprites)
-  objects           the active scene objects with their active children and component types
+  objects           the active scene objects with their active children and component types (a TextMesh
+                    with its text, e.g. the cash register's goal and earned money)
   quit              OnApplicationQuit, then exit (also at the end of the input, or when the game calls
                     Application.Quit)
 ";
@@ -139,7 +140,7 @@ and wait; the frames never run on their own.
         private static void Click(string name)
         {
             var gui = Gui();
-            var control = gui == null ? null : gui.FindVisibleControl(name);
+            var control = gui == null ? null : FindControl(gui, name);
             if (control == null) { Console.WriteLine("no visible control " + name); return; }
             var point = gui.GetScreenCenter(control);
             var input = gui.GetComponent<dfInputManager>();
@@ -148,6 +149,33 @@ and wait; the frames never run on their own.
             if (hit == null) Console.WriteLine("(the touch hits no control)");
             else if (!Within(hit.transform, control.transform)) Console.WriteLine("(the touch hits " + hit.name + ")");
             TouchAt(point);
+        }
+
+        /// <summary>"NAME#N" is the Nth visible control of that name, in the order `ui` lists them; else the topmost.</summary>
+        private static dfControl FindControl(dfGUIManager gui, string name)
+        {
+            int hash = name.LastIndexOf('#');
+            int index;
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out index)) return gui.FindVisibleControl(name);
+            name = name.Substring(0, hash);
+            foreach (var control in gui.Controls)
+            {
+                var found = NthVisible(control, name, ref index);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        private static dfControl NthVisible(dfControl control, string name, ref int index)
+        {
+            if (!control.IsVisible || !control.gameObject.activeInHierarchy) return null;
+            if (control.name == name && --index == 0) return control;
+            foreach (var child in control.Controls)
+            {
+                var found = NthVisible(child, name, ref index);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         private static bool Within(Transform t, Transform ancestor)
@@ -218,6 +246,8 @@ and wait; the frames never run on their own.
                 if (components[i] is Transform) continue;
                 if (sb[sb.Length - 1] != '[') sb.Append(", ");
                 sb.Append(components[i].GetType().Name);
+                var textMesh = components[i] as TextMesh;
+                if (textMesh != null) sb.Append(" \"").Append(textMesh.text).Append('"');
             }
             sb.Append(']').AppendLine();
             foreach (Transform child in go.transform)
