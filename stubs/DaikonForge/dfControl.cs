@@ -106,9 +106,17 @@ public class dfControl : MonoBehaviour
 		if (child.transform.parent == transform && child.zorder >= 0)
 			return;
 		var oldParent = child.Parent;
+		// As a reparented transform keeps its world place, a control moved from another parent keeps its screen place.
+		bool keepPlace = child.transform.parent != null;
+		Vector2 place = child.GetAbsolutePosition();
 		if (oldParent != null && oldParent != this)
 			oldParent.RemoveControl(child);
 		child.transform.parent = transform;
+		if (keepPlace)
+		{
+			Vector2 mine = GetAbsolutePosition();
+			child.RelativePosition = new Vector3(place.x - mine.x, place.y - mine.y, child.relativePosition.z);
+		}
 		Adopt(child);
 	}
 
