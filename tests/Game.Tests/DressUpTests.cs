@@ -106,11 +106,7 @@ namespace Game.Tests
         {
             Unlocked(0, 0);
             Player.Reset();
-            foreach (Type type in typeof(UserProfile).Assembly.GetTypes())
-            {
-                FieldInfo field = type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-                if (field != null && field.FieldType == type && !type.Name.EndsWith("Service")) field.SetValue(null, null);
-            }
+            HostRun.ForgetGameSingletons();
             var host = Assembly.Load("Host");
             var execute = host.GetType("Host.Program").GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Static);
             Action<string, string> run = (command, arg) => execute.Invoke(null, new object[] { command, arg });

@@ -46,5 +46,18 @@ namespace Game.Tests
         {
             return Saves.UserProfile.CreateFromBytes(File.ReadAllBytes(Path.Combine(dataFolder, "pdsave")));
         }
+
+        /// <summary>
+        /// As at a process start, the game's singletons that hold engine objects are made anew (their objects went with
+        /// Player.Reset). The services stay: they are subscribed to the plugins' static events for the life of the process.
+        /// </summary>
+        public static void ForgetGameSingletons()
+        {
+            foreach (System.Type type in typeof(Saves.UserProfile).Assembly.GetTypes())
+            {
+                System.Reflection.FieldInfo field = type.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                if (field != null && field.FieldType == type && !type.Name.EndsWith("Service")) field.SetValue(null, null);
+            }
+        }
     }
 }

@@ -74,7 +74,7 @@ namespace Game.Tests
         private static string InProcess(string data, Action hook, params string[] commands)
         {
             Player.Reset();
-            ForgetGameSingletons();
+            HostRun.ForgetGameSingletons();
             GoogleIAB.TestReset();
             PlayGameServices.TestReset();
             hook();
@@ -97,19 +97,6 @@ namespace Game.Tests
                 PlayGameServices.TestReset();
             }
             return output.ToString();
-        }
-
-        /// <summary>
-        /// As at a process start, the game's singletons that hold engine objects are made anew (their objects went with
-        /// Player.Reset). The services stay: they are subscribed to the plugins' static events for the life of the process.
-        /// </summary>
-        private static void ForgetGameSingletons()
-        {
-            foreach (Type type in typeof(UserProfile).Assembly.GetTypes())
-            {
-                FieldInfo field = type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic);
-                if (field != null && field.FieldType == type && !type.Name.EndsWith("Service")) field.SetValue(null, null);
-            }
         }
 
         // ---- Jobs through the host ----
@@ -254,7 +241,7 @@ namespace Game.Tests
         private static UserProfile FreshProfile()
         {
             Player.Reset();
-            ForgetGameSingletons();
+            HostRun.ForgetGameSingletons();
             Configure(HostRun.NewDataFolder());
             SaveManager.Instance.LoadLocalUserProfile();
             return UserProfile.Current;
