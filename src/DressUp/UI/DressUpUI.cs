@@ -197,28 +197,6 @@ namespace DressUp.UI
 			}
 		}
 
-		private static void SetWornItemId(AvatarPropType propType, string configId)
-		{
-			switch (propType)
-			{
-				case AvatarPropType.Body:
-					UserProfile.Current.AvatarBodyConfigId = configId;
-					break;
-				case AvatarPropType.Headwear:
-					UserProfile.Current.AvatarHeadwearConfigId = configId;
-					break;
-				case AvatarPropType.HeadAccessory:
-					UserProfile.Current.AvatarHeadAccessoryConfigId = configId;
-					break;
-				case AvatarPropType.Neckwear:
-					UserProfile.Current.AvatarNeckwearConfigId = configId;
-					break;
-				case AvatarPropType.Footwear:
-					UserProfile.Current.AvatarFootwearConfigId = configId;
-					break;
-			}
-		}
-
 		/// <summary>
 		/// Owned items show "OWNED", free ones "FREE", the rest their coin and crystal price on the
 		/// purchase button. With no selection the tag is hidden.
@@ -279,7 +257,7 @@ namespace DressUp.UI
 
 		/// <summary>
 		/// Crystals are checked first, as in the upgrade popups. Nothing is taken unless both
-		/// amounts suffice; a bought item is owned, worn and ticked in the list.
+		/// amounts suffice; a bought item is owned, selected again so that it is worn, and ticked.
 		/// </summary>
 		private void Purchase()
 		{
@@ -300,7 +278,11 @@ namespace DressUp.UI
 				UserProfile.Current.CoinAmount -= config.CoinPrice;
 				UserProfile.Current.CrystalAmount -= config.CrystalPrice;
 				UserProfile.Current.SetItemAmount(configId, 1);
-				SetWornItemId(selectedAvatarPropType, configId);
+				// Now owned, the item is saved as worn by DressUpView.
+				if (AvatarPropSelected != null)
+				{
+					AvatarPropSelected(this, EventArgs.Empty);
+				}
 
 				itemList.SetTickVisibility(itemList.SelectedIndex, true);
 				UpdatePriceTag();
