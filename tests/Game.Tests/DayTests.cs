@@ -23,19 +23,17 @@ namespace Game.Tests
         private const string Day1 = "Configs/GameStages/Penny/day_001";
         private const string Day2 = "Configs/GameStages/Penny/day_002";
 
-        /// <summary>A fresh profile's first-run intro, from the world map's play button to the day start popup.</summary>
-        private static readonly string[] Intro =
-        {
-            "click playButton", "wait 3", "click uiCharacter", "wait 2", "click uiCharacter", "wait 2", "click uiCharacter", "wait 3",
-            "tap Character", "wait 2", "click selectButton", "wait 3",
-            "click uiCharacter", "wait 2", "click uiCharacter", "wait 2", "click uiCharacter", "wait 5",
-        };
+        /// <summary>A prepared profile's day 1: the world map's play button goes straight to the day start popup.</summary>
+        private static readonly string[] Day1Start = { "click playButton", "wait 8" };
 
-        /// <summary>A played profile's next start: the world map's play button, a day of the calendar, the free crystals offer closed, the day start popup.</summary>
+        /// <summary>A played profile's next start: the world map's play button, a day of the calendar, the day start popup.</summary>
         private static string[] FromCalendar(string dayPanel)
         {
-            return new[] { "click playButton", "wait 3", "click " + dayPanel, "wait 8", "click cancelButton", "wait 2", "ui" };
+            return new[] { "click playButton", "wait 3", "click " + dayPanel, "wait 8", "ui" };
         }
+
+        /// <summary>Day 1's challenge done and its present unclaimed, Penny walks in with it: tapped, claimed, then her goodbye and the result.</summary>
+        private static readonly string[] ClaimPennysPresent = { "wait 10", "tap Penny", "wait 2", "click claimButton", "wait 40", "ui" };
 
         /// <summary>Play, then rounds of seating, orders, serving, money and the trash bin until the day is over and its result shows.</summary>
         private static string[] PlayDay()
@@ -63,8 +61,8 @@ namespace Game.Tests
         [Fact]
         public void ADayPlayedByTapsEndsInItsResultSavedInTheProfile()
         {
-            string data = HostRun.NewDataFolder();
-            string first = HostRun.Run(data, Intro.Concat(new[] { "objects" }).Concat(PlayDay()).Concat(new[] { "objects" }).ToArray());
+            string data = HostRun.PreparedProfile(1, p => { HostRun.Seen(p); p.SetBool("forceShop_penny_002", true); });
+            string first = HostRun.Run(data, Day1Start.Concat(new[] { "objects" }).Concat(PlayDay()).Concat(ClaimPennysPresent).Concat(new[] { "objects" }).ToArray());
             Assert.DoesNotContain("Exception", first);
             Assert.Contains("Text [TextMesh \"30\"", first); // the cash register shows the goal
             int earned1 = Earned(first);
@@ -73,7 +71,8 @@ namespace Game.Tests
             Assert.True(earned1 >= 30);
             Assert.Equal(earned1, profile.CoinAmount);
             Assert.Equal(earned1, profile.GetMaxEarned(Day1));
-            Assert.Equal(earned1 >= 70 ? 2 : 1, profile.StarAmount);
+            Assert.Equal((earned1 >= 70 ? 2 : 1) + 1, profile.StarAmount); // and the challenge's star (earn 30)
+            Assert.Equal(3, profile.CrystalAmount); // Penny's present
 
             string second = HostRun.Run(data, FromCalendar("dayPanel(Clone)#1").Concat(PlayDay()).ToArray());
             Assert.Contains("text=\"DAY 2\"", second);
@@ -88,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void ATapOnAFullTableKeepsTheGroupWaitingAndATapOnAnEmptyCounterSendsNoOne()
         {
-            string output = HostRun.Run(HostRun.NewDataFolder(), Intro.Concat(new[]
+            string output = HostRun.Run(HostRun.PreparedProfile(1, HostRun.Seen), Day1Start.Concat(new[]
             {
                 "click playButton", "wait 6", "tap Entrance", "tap Table", "wait 8",
                 "tap CounterPlace", "ui",

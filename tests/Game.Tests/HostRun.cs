@@ -47,6 +47,54 @@ namespace Game.Tests
             return Saves.UserProfile.CreateFromBytes(File.ReadAllBytes(Path.Combine(dataFolder, "pdsave")));
         }
 
+        public static string DayId(int day)
+        {
+            return "Configs/GameStages/Penny/day_" + day.ToString("000");
+        }
+
+        /// <summary>
+        /// A new data folder with a profile made by the game's own profile API: its penguin picked and its first game
+        /// behind it, with the starter pack and the rewarded video offers just shown (so neither pops up). The days before
+        /// dayNumber are won with every star and their presents claimed; dayNumber 1 leaves the diner unplayed, so the
+        /// world map's play button goes straight to day 1.
+        /// </summary>
+        public static string PreparedProfile(int dayNumber, Action<Saves.UserProfile> setup = null)
+        {
+            string folder = NewDataFolder();
+            UnityEngine.StandIn.Player.Reset();
+            ForgetGameSingletons();
+            UnityEngine.StandIn.Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), folder, 1024, 768);
+            Saves.SaveManager.Instance.LoadLocalUserProfile();
+            Saves.UserProfile profile = Saves.UserProfile.Current;
+            profile.SetBool("_isCharacterSelected", true);
+            profile.SetGamePlayed();
+            profile.SetString("promoteServicePackTimeStamp", DateTime.UtcNow.Ticks.ToString());
+            profile.SetString("rewardVideoTimeStamp", DateTime.UtcNow.Ticks.ToString());
+            if (dayNumber > 1)
+            {
+                profile.SetBool("_isStagePlayed@" + profile.StageId, true);
+                for (int day = 1; day < dayNumber; day++)
+                {
+                    Configs.DayConfig config = Configs.ConfigFactory.Instance.GetConfig<Configs.DayConfig>(DayId(day));
+                    profile.SetDayResult(DayId(day), config.Goal, config.ExpertGoal, config.ExpertGoal, true);
+                    profile.SetChallengeRewardClaimed(DayId(day));
+                }
+                profile.DayId = DayId(dayNumber);
+            }
+            if (setup != null)
+            {
+                setup(profile);
+            }
+            return folder;
+        }
+
+        /// <summary>Penny's intro and the first day's tutorial as already seen.</summary>
+        public static void Seen(Saves.UserProfile profile)
+        {
+            profile.SetBool("pennyDinerIntroCutSceneShown", true);
+            profile.SetTutorialShown(DayId(1));
+        }
+
         /// <summary>
         /// As at a process start, the game's singletons that hold engine objects are made anew (their objects went with
         /// Player.Reset). The services stay: they are subscribed to the plugins' static events for the life of the process.

@@ -23,62 +23,11 @@ namespace Game.Tests
     /// </summary>
     public class InGameTests
     {
-        private const string Penny = "Configs/GameStages/Penny/day_";
-
-        // ---- profiles made with the game's own profile API, then played through the host ----
-
-        /// <summary>
-        /// A profile whose penguin is picked and whose first game is behind it, with the starter pack
-        /// and the rewarded video offers just shown (so neither pops up). The days before dayNumber
-        /// are won with every star and their presents claimed; dayNumber 1 leaves the diner unplayed,
-        /// so the world map's play button goes straight to day 1.
-        /// </summary>
-        private static string Profile(int dayNumber, Action<UserProfile> setup = null)
-        {
-            string folder = HostRun.NewDataFolder();
-            Fresh();
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), folder, 1024, 768);
-            SaveManager.Instance.LoadLocalUserProfile();
-            UserProfile profile = UserProfile.Current;
-            profile.SetBool("_isCharacterSelected", true);
-            profile.SetGamePlayed();
-            profile.SetString("promoteServicePackTimeStamp", DateTime.UtcNow.Ticks.ToString());
-            profile.SetString("rewardVideoTimeStamp", DateTime.UtcNow.Ticks.ToString());
-            if (dayNumber > 1)
-            {
-                profile.SetBool("_isStagePlayed@" + profile.StageId, true);
-                for (int day = 1; day < dayNumber; day++)
-                {
-                    DayConfig config = ConfigFactory.Instance.GetConfig<DayConfig>(DayId(day));
-                    profile.SetDayResult(DayId(day), config.Goal, config.ExpertGoal, config.ExpertGoal, true);
-                    profile.SetChallengeRewardClaimed(DayId(day));
-                }
-                profile.DayId = DayId(dayNumber);
-            }
-            if (setup != null)
-            {
-                setup(profile);
-            }
-            return folder;
-        }
-
-        /// <summary>Penny's intro and the first day's tutorial as already seen.</summary>
-        private static void Seen(UserProfile profile)
-        {
-            profile.SetBool("pennyDinerIntroCutSceneShown", true);
-            profile.SetTutorialShown(DayId(1));
-        }
-
         /// <summary>The engine stand-in and the game's singletons as at a process start.</summary>
         private static void Fresh()
         {
             Player.Reset();
             HostRun.ForgetGameSingletons();
-        }
-
-        private static string DayId(int day)
-        {
-            return Penny + day.ToString("000");
         }
 
         /// <summary>The world map's play button, then the calendar's panel of that day (day 1 opens directly).</summary>
@@ -131,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void Job6_TheDayStartPopupShowsTheDayAndTurnsBoostersWithoutCrystalsToTheStore()
         {
-            string folder = Profile(1);
+            string folder = HostRun.PreparedProfile(1);
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
                 "click boosterSelectRight_0", "wait 0.5", "click boosterSelectRight_0", "wait 0.5",
                 "click boosterIcon_1", "wait 0.5", "ui",
@@ -154,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void Job7_ATappedBoosterRunsDownItsSecondsWhileAPassiveOneNeedsNoTap()
         {
-            string folder = Profile(1, p => { Seen(p); p.CrystalAmount = 10; });
+            string folder = HostRun.PreparedProfile(1, p => { HostRun.Seen(p); p.CrystalAmount = 10; });
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
                 "click boosterSelectRight_0", "wait 0.5", "click boosterIcon_1", "wait 0.5", "click playButton", "wait 4", "ui",
                 "click boosterButton_0", "wait 0.5", "click boosterButton_1", "wait 5", "ui" }));
@@ -172,7 +121,7 @@ namespace Game.Tests
         [Fact]
         public void Job8_CleanedSpillsCompleteTheChallengeAndItsPresentGivesCrystalsOnce()
         {
-            string folder = Profile(8);
+            string folder = HostRun.PreparedProfile(8);
             UserProfile before = HostRun.Profile(folder);
             string output = HostRun.Run(folder, Commands(OpenDay(8), new[] {
                 "ui", "click playButton", "wait 3", "tap FixableItem", "wait 8", "ui", "tap FixableItem", "wait 8", "ui",
@@ -187,8 +136,8 @@ namespace Game.Tests
             Assert.Contains("text=\"3 CRYSTALS\"", Screen(output, "click presentBadge"));
             Assert.Contains("presentBadgeClaimed", Screen(output, "click claimButton"));
             UserProfile after = HostRun.Profile(folder);
-            Assert.True(after.IsChallengeCompleted(DayId(8)));
-            Assert.True(after.IsChallengeRewardClaimed(DayId(8)));
+            Assert.True(after.IsChallengeCompleted(HostRun.DayId(8)));
+            Assert.True(after.IsChallengeRewardClaimed(HostRun.DayId(8)));
             Assert.Equal(before.CrystalAmount + 3, after.CrystalAmount);
             Assert.Equal(before.StarAmount + 1, after.StarAmount);
         }
@@ -196,7 +145,7 @@ namespace Game.Tests
         [Fact]
         public void Job9_PauseMutesShowsHelpAndQuitsToTheMap()
         {
-            string folder = Profile(1, Seen);
+            string folder = HostRun.PreparedProfile(1, HostRun.Seen);
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
                 "click playButton", "wait 3", "click pauseButton", "wait 1", "click soundButton", "wait 0.5",
                 "click helpButton", "wait 1", "ui", "click closeButton", "wait 1",
@@ -211,34 +160,34 @@ namespace Game.Tests
         [Fact]
         public void Job10_AMissedGoalOffersUpgradeWhichReloadsTheDayWithTheShopOpen()
         {
-            string folder = Profile(4);
+            string folder = HostRun.PreparedProfile(4);
             string output = HostRun.Run(folder, Commands(OpenDay(4), new[] {
                 "click playButton", "wait 300", "ui", "click upgradeButton", "wait 10", "ui" }));
 
             Assert.Contains("text=\"GOAL NOT MET\"", Screen(output, "wait 300"));
             Assert.Contains("shopUI", Screen(output, "click upgradeButton"));
             UserProfile profile = HostRun.Profile(folder);
-            Assert.False(profile.IsGoalCompleted(DayId(4)));
-            Assert.Equal(DayId(4), profile.DayId);
+            Assert.False(profile.IsGoalCompleted(HostRun.DayId(4)));
+            Assert.Equal(HostRun.DayId(4), profile.DayId);
         }
 
         [Fact]
         public void Job24_TheMainTutorialLeadsThroughTheFirstCustomerToItsEnd()
         {
-            string folder = Profile(1, p => p.SetBool("pennyDinerIntroCutSceneShown", true));
-            Assert.False(HostRun.Profile(folder).IsTutorialShown(DayId(1)));
+            string folder = HostRun.PreparedProfile(1, p => p.SetBool("pennyDinerIntroCutSceneShown", true));
+            Assert.False(HostRun.Profile(folder).IsTutorialShown(HostRun.DayId(1)));
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] { "click playButton", "wait 8", "ui" }, PlayByTaps()));
 
             Assert.Contains("arrowSprite (dfTextureSprite)", Screen(output, "wait 8"));
             UserProfile profile = HostRun.Profile(folder);
-            Assert.True(profile.IsTutorialShown(DayId(1)));
+            Assert.True(profile.IsTutorialShown(HostRun.DayId(1)));
             Assert.True(profile.GetBool("isChallengeBarHintShown"));
         }
 
         [Fact]
         public void Job25_PennysSecondDayForcesTheShopOnce()
         {
-            string folder = Profile(2, p => p.SetBool("isShopOpenedHintShown", true));
+            string folder = HostRun.PreparedProfile(2, p => p.SetBool("isShopOpenedHintShown", true));
             string output = HostRun.Run(folder, Commands(OpenDay(2), new[] {
                 "ui", "click playButton", "wait 5", "ui", "click closeButton", "wait 3", "click playButton", "wait 3", "ui" }));
 
@@ -252,7 +201,7 @@ namespace Game.Tests
         [Fact]
         public void Job26_PennysIntroPlaysOnceAtTheFirstDay()
         {
-            string folder = Profile(1);
+            string folder = HostRun.PreparedProfile(1);
             var clicks = Enumerable.Range(0, 8).SelectMany(i => new[] { "click character3dCutsceneView", "wait 1.5" });
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] { "click playButton", "wait 6", "ui" }, clicks, new[] { "wait 3", "objects" }));
 
@@ -268,7 +217,7 @@ namespace Game.Tests
         [Fact]
         public void BoosterSlotsSkipEachOthersBoostersWrapAroundAndCostTheirConfiguredCrystalsAtPlay()
         {
-            string folder = Profile(1, p => { Seen(p); p.CrystalAmount = 20; });
+            string folder = HostRun.PreparedProfile(1, p => { HostRun.Seen(p); p.CrystalAmount = 20; });
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
                 "click boosterSelectLeft_0", "wait 0.5", "click boosterSelectLeft_0", "wait 0.5", "ui",
                 "click boosterIcon_1", "wait 0.5", "click boosterSelectRight_2", "wait 0.5", "ui",
@@ -401,7 +350,7 @@ namespace Game.Tests
             Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), HostRun.NewDataFolder(), 1024, 768);
             SaveManager.Instance.LoadLocalUserProfile();
             UserProfile profile = UserProfile.Current;
-            string day = DayId(3);
+            string day = HostRun.DayId(3);
 
             profile.SetDayResult(day, 100, 200, 120, false);
             Assert.Equal(1, profile.StarAmount);
@@ -415,7 +364,7 @@ namespace Game.Tests
             Assert.False(profile.IsChallengeRewardClaimed(day));
             profile.SetChallengeRewardClaimed(day);
             Assert.True(profile.IsChallengeRewardClaimed(day));
-            Assert.False(profile.IsChallengeRewardClaimed(DayId(4)));
+            Assert.False(profile.IsChallengeRewardClaimed(HostRun.DayId(4)));
         }
 
         /// <summary>A seated group: only what the seating challenges read.</summary>

@@ -194,7 +194,7 @@ namespace Game.Tests
         [Fact]
         public void Job18_ADayEndingWithTenThousandCoinsEarnsTheAchievementAndReportsItSignedOut()
         {
-            string data = Played(p => p.CoinAmount = 10000);
+            string data = Played(p => { HostRun.Seen(p); p.SetChallengeRewardClaimed(HostRun.DayId(1)); p.CoinAmount = 10000; });
             string output = HostRun.Run(data, "click playButton", "wait 5", "click dayPanel", "wait 6", "click cancelButton", "wait 1",
                 "click playButton", "wait 400");
             Assert.True(HostRun.Profile(data).IsAchivementEarned("Configs/Achievements/earn_coins_total"));
@@ -205,11 +205,12 @@ namespace Game.Tests
         [Fact]
         public void Job19_RateUsComesOnTheSecondResultAndRateOpensTheStore()
         {
-            // Results were seen once before; day 1 has no challenge yet, so its present counts as claimed.
+            // Results were seen once before; day 1's intro and tutorial are seen and its present claimed.
             string data = Played(p =>
             {
+                HostRun.Seen(p);
+                p.SetChallengeRewardClaimed(HostRun.DayId(1));
                 p.SetInt("appRatedDayNumCounter", 1);
-                p.SetBool("_dChRwCl@Configs/GameStages/Penny/day_001", true);
             });
             string output = HostRun.Run(data, "click playButton", "wait 5", "click dayPanel", "wait 6", "click cancelButton", "wait 1",
                 "click playButton", "wait 400", "click replayFailedDayButton", "wait 3", "ui", "click rateButton", "wait 2");
