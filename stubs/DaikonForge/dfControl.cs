@@ -87,14 +87,20 @@ public class dfControl : MonoBehaviour
 
 	public dfControl AddControl(Type controlType)
 	{
+		var child = CreateControl(controlType, transform);
+		Adopt(child);
+		return child;
+	}
+
+	/// <summary>A new control of that type on its own object below parent, on parent's layer.</summary>
+	internal static dfControl CreateControl(Type controlType, Transform parent)
+	{
 		if (!typeof(dfControl).IsAssignableFrom(controlType))
 			throw new InvalidCastException(controlType.Name + " is not a dfControl");
 		var go = new GameObject(controlType.Name);
-		go.layer = gameObject.layer;
-		go.transform.parent = transform;
-		var child = (dfControl)go.AddComponent(controlType);
-		Adopt(child);
-		return child;
+		go.layer = parent.gameObject.layer;
+		go.transform.parent = parent;
+		return (dfControl)go.AddComponent(controlType);
 	}
 
 	public void AddControl(dfControl child)

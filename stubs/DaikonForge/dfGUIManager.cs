@@ -99,12 +99,7 @@ public class dfGUIManager : MonoBehaviour
 
 	public dfControl AddControl(Type controlType)
 	{
-		if (!typeof(dfControl).IsAssignableFrom(controlType))
-			throw new InvalidCastException(controlType.Name + " is not a dfControl");
-		var go = new GameObject(controlType.Name);
-		go.layer = gameObject.layer;
-		go.transform.parent = transform;
-		var control = (dfControl)go.AddComponent(controlType);
+		var control = dfControl.CreateControl(controlType, transform);
 		control.ZOrder = int.MaxValue;
 		return control;
 	}
