@@ -33,7 +33,7 @@ and wait; the frames never run on their own.
   tap NAME          touch the screen point of the centre of the collider bounds (its own, else a child's) of
                     the active scene object NAME (a name, a path a/b/c, or NAME#N for the Nth of that
                     name), as click
-  flick left|right  a touch at the screen centre moving 300 px left or right over 3 frames, then 5 more
+  flick left|right  a touch beginning at the screen centre, moving 300 px to the side named over 3 frames, then 5 more
   wait SECONDS      run frames for that much game time
   ui                the visible GUI controls (names, types, screen rects, texts, sprites)
   objects           the active scene objects with their active children and component types (a TextMesh
@@ -213,18 +213,18 @@ and wait; the frames never run on their own.
             return null;
         }
 
-        /// <summary>Began, Moved and Ended 150 px apart (300 px in all) on a horizontal line through the screen centre.</summary>
+        /// <summary>Began at the screen centre, Moved and Ended 150 px apart (300 px in all) to the side named.</summary>
         private static void Flick(string direction)
         {
             float sign = direction == "right" ? 1f : direction == "left" ? -1f : 0f;
             if (sign == 0f) { Console.WriteLine("flick left or flick right"); return; }
             var centre = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
             var step = new Vector2(150f * sign, 0f);
-            Player.SetTouches(MakeTouch(TouchPhase.Began, centre - step, Vector2.zero));
+            Player.SetTouches(MakeTouch(TouchPhase.Began, centre, Vector2.zero));
             Player.Step(Step);
-            Player.SetTouches(MakeTouch(TouchPhase.Moved, centre, step));
+            Player.SetTouches(MakeTouch(TouchPhase.Moved, centre + step, step));
             Player.Step(Step);
-            Player.SetTouches(MakeTouch(TouchPhase.Ended, centre + step, step));
+            Player.SetTouches(MakeTouch(TouchPhase.Ended, centre + step * 2f, step));
             Player.Step(Step);
             Frames(FramesAfterInput);
         }

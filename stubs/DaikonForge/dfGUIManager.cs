@@ -267,7 +267,8 @@ public class dfGUIManager : MonoBehaviour
 /// <summary>
 /// Each Update (only while enabled) reads Input.touches: a touch that begins presses the control
 /// under it (MouseDown); moves go to the pressed control (MouseMove); when it ends the pressed
-/// control gets MouseUp, and Click if the touch ends over it. A touch first seen as ended presses
+/// control gets MouseUp, and Click if the touch ends over it and it did not move on the screen
+/// meanwhile (a scroll panel dragged it along). A touch first seen as ended presses
 /// and clicks at once. Events bubble to the parents until used, and are signalled to the
 /// MonoBehaviours of controls with AllowSignalEvents.
 /// </summary>
@@ -277,6 +278,7 @@ public class dfInputManager : MonoBehaviour
 	{
 		public dfControl control;
 		public Vector2 lastPosition;
+		public Vector2 startPlace;
 	}
 
 	private bool useMouse = true;
@@ -328,7 +330,7 @@ public class dfInputManager : MonoBehaviour
 					presses.Remove(fingerId);
 					return;
 				}
-				presses[fingerId] = new Press { control = hit, lastPosition = position };
+				presses[fingerId] = new Press { control = hit, lastPosition = position, startPlace = hit.GetAbsolutePosition() };
 				hit.OnMouseDown(new dfMouseEventArgs(hit, dfMouseButtons.Left, 0, position));
 				break;
 			}
@@ -359,7 +361,7 @@ public class dfInputManager : MonoBehaviour
 					pressed.OnMouseMove(move);
 				}
 				pressed.OnMouseUp(new dfMouseEventArgs(pressed, dfMouseButtons.Left, 0, position));
-				if (hit == pressed && pressed != null)
+				if (hit == pressed && (press == null || pressed.GetAbsolutePosition() == press.startPlace))
 					pressed.OnClick(new dfMouseEventArgs(pressed, dfMouseButtons.Left, 1, position));
 				break;
 			}
