@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>The scenes of the build settings, as the game expects them (survey jobs.md 2.2, 2.3).</summary>
+    /// <summary>The scenes of the build settings, as the game expects them.</summary>
     internal static class SceneTable
     {
         public const string Boot = "Boot";

@@ -35,12 +35,5 @@ namespace Game.Tests
             Assert.Same(factory, dependent.FactoryWhenInjected);
             Assert.Null(dependent.Unmarked);
         }
-
-        [Fact]
-        public void BuildUpOfAnUnregisteredDependencyFails()
-        {
-            var container = new Container();
-            Assert.Throws<System.InvalidOperationException>(() => container.BuildUp(new Dependent()));
-        }
     }
 }

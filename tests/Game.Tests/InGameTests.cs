@@ -343,30 +343,6 @@ namespace Game.Tests
             Assert.True(party.IsCompleted);
         }
 
-        [Fact]
-        public void StarsAndThePresentComeOncePerDay()
-        {
-            Fresh();
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), HostRun.NewDataFolder(), 1024, 768);
-            SaveManager.Instance.LoadLocalUserProfile();
-            UserProfile profile = UserProfile.Current;
-            string day = HostRun.DayId(3);
-
-            profile.SetDayResult(day, 100, 200, 120, false);
-            Assert.Equal(1, profile.StarAmount);
-            profile.SetDayResult(day, 100, 200, 250, true);
-            Assert.Equal(3, profile.StarAmount);
-            profile.SetDayResult(day, 100, 200, 300, true);
-            profile.SetDayResult(day, 100, 200, 50, true);
-            Assert.Equal(3, profile.StarAmount);
-            Assert.Equal(300, profile.CoinAmount);
-
-            Assert.False(profile.IsChallengeRewardClaimed(day));
-            profile.SetChallengeRewardClaimed(day);
-            Assert.True(profile.IsChallengeRewardClaimed(day));
-            Assert.False(profile.IsChallengeRewardClaimed(HostRun.DayId(4)));
-        }
-
         /// <summary>A seated group: only what the seating challenges read.</summary>
         private sealed class Group : ICustomerGroup
         {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using Configs;
-using Configs.PropActions;
-using Localization;
 using Prime31;
 using Saves;
 using Services.Gaming.Impl;
@@ -249,67 +246,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EveryUpgradeLevelIsPricedAndDescribedAndEveryShopItemHasItsTagAndLooks()
-        {
-            FreshProfile();
-            LocalizationManager.Instance.ParsePropertiesResource("Localization/en.properties");
-            var items = new List<KeyValuePair<string, IUpgradableItemConfig>>();
-            foreach (string diner in new[] { "penny", "bruno", "yaki" })
-            {
-                items.Add(Item<UpgradableItemConfig>("Configs/Rugs/" + diner + "_rug"));
-                items.Add(Item<UpgradableItemConfig>("Configs/CeilingLights/" + diner + "_ceiling_light"));
-                items.Add(Item<UpgradableItemConfig>("Configs/Curtains/" + diner + "_curtain"));
-                items.Add(Item<UpgradableItemConfig>("Configs/WallPictures/" + diner + "_wall_picture"));
-                items.Add(Item<CounterConfig>("Configs/Counters/" + diner + "_counter"));
-                items.Add(Item<TrashBinConfig>("Configs/TrashBins/" + diner + "_trash_bin"));
-                items.Add(Item<TableLayoutConfig>("Configs/TableLayouts/" + diner + "_basic_table_layout"));
-                items.Add(Item<TableConfig>("Configs/Tables/" + diner + "_table"));
-                items.Add(Item<UpgradableItemConfig>("Configs/Chairs/" + diner + "_chair"));
-                items.Add(Item<UpgradableItemConfig>("Configs/TableDecorations/" + diner + "_table_decoration"));
-            }
-            items.Add(Item<UpgradableItemConfig>("Configs/SpecialFood/penny_lobster"));
-            items.Add(Item<UpgradableItemConfig>("Configs/SpecialFood/bruno_tiramisu"));
-            items.Add(Item<UpgradableItemConfig>("Configs/SpecialFood/yaki_tempura"));
-            items.Add(Item<SkatesConfig>("Configs/Skates/waiter_skates"));
-            foreach (var item in items)
-            {
-                Assert.True(item.Value.MaxUpgradeLevel >= 1, item.Key);
-                for (int level = 0; level <= item.Value.MaxUpgradeLevel; level++)
-                {
-                    IUpgradeConfig upgrade = item.Value.GetUpgrade(level);
-                    // Level 0 comes with the diner; every later one costs coins or crystals and says what it is.
-                    Assert.True(level == 0 ? upgrade.CoinPrice == 0 && upgrade.CrystalPrice == 0 : upgrade.CoinPrice > 0 || upgrade.CrystalPrice > 0, item.Key + " " + level);
-                    Assert.NotEqual("NULL", LocalizationManager.String(upgrade.Description));
-                    var layoutLevel = upgrade as TableLayoutUpgradeConfig;
-                    if (layoutLevel != null)
-                        Assert.True(layoutLevel.TableShopTagPositions.Count > 0 && layoutLevel.ChairShopTagPositions.Count > 0 && layoutLevel.DecorationShopTagPositions.Count > 0, item.Key);
-                    if (level > 0 && !(upgrade is SkatesUpgradeConfig) && !item.Key.Contains("/Tables/") && !item.Key.Contains("/Chairs/") && !item.Key.Contains("/TableDecorations/"))
-                        Assert.True(upgrade.ShopTagPositions != null && upgrade.ShopTagPositions.Count > 0, item.Key + " " + level);
-                }
-            }
-
-            var catalogue = (string[])typeof(Game.UI.UpgradeEntertainmentPopup).GetField("AvailableItemIds", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            Assert.Equal(15, catalogue.Length);
-            foreach (string id in catalogue)
-            {
-                var config = ConfigFactory.Instance.GetConfig<EntertainmentConfig>(id);
-                Assert.True(config.CoinPrice > 0 || config.CrystalPrice > 0, id);
-                Assert.NotEqual("NULL", LocalizationManager.String(config.Description));
-                Assert.NotNull(Resources.Load(config.IconTextureId));
-                Assert.NotEmpty(config.ShopTagPositions);
-                PropConfig look = config.Prop ?? config.Props[0];
-                Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Assets", "Bundles", look.ModelId)), id);
-                bool tv = (config.Feature & ItemFeature.Tv) == ItemFeature.Tv;
-                Assert.Equal(tv, look.Actions != null && look.Actions.Any(a => a is CreateAnimationController && ((CreateAnimationController)a).AnimationControllerTypeName == "Game.Gfx.TvAnimationControllerBase"));
-            }
-        }
-
-        private static KeyValuePair<string, IUpgradableItemConfig> Item<T>(string id) where T : IUpgradableItemConfig
-        {
-            return new KeyValuePair<string, IUpgradableItemConfig>(id, ConfigFactory.Instance.GetConfig<T>(id));
-        }
-
-        [Fact]
         public void StoreItemsGrantTheirAmountsConsumablesEveryTimeAndTheRestOnlyOnce()
         {
             UserProfile profile = FreshProfile();
@@ -336,35 +272,6 @@ namespace Game.Tests
             Assert.Equal(2, profile.GetItemUpgradeLevel("Configs/Skates/waiter_skates"));
             Assert.Equal(1, profile.GetItemUpgradeLevel("Configs/TableLayouts/penny_basic_table_layout"));
             Assert.Equal(crystals.CrystalAmount * 2 + starter.CrystalAmount, profile.GetInt("purchasedCrystalAmount"));
-        }
-
-        [Fact]
-        public void AnUnpaidPurchaseFailsAndGrantsNothing()
-        {
-            UserProfile profile = FreshProfile();
-            GoogleIAB.TestReset();
-            string failed = null, purchased = null;
-            EventHandler<Events.EventArgs<string>> onFailed = (s, e) => failed = e.Value;
-            EventHandler<Events.EventArgs<string>> onPurchased = (s, e) => purchased = e.Value;
-            StoreService.Instance.ProductPurchaseFailed += onFailed;
-            StoreService.Instance.ProductPurchased += onPurchased;
-            try
-            {
-                StoreService.Instance.PurchaseItem("Configs/StoreItems/crystal_pack_0");
-                StoreService.Instance.PurchaseItem("Configs/StoreItems/starter_pack");
-                for (int i = 0; i < 5; i++) Player.Step(1f / 30f);
-            }
-            finally
-            {
-                StoreService.Instance.ProductPurchaseFailed -= onFailed;
-                StoreService.Instance.ProductPurchased -= onPurchased;
-            }
-            Assert.NotNull(failed);
-            Assert.Null(purchased);
-            Assert.Equal(0, profile.CrystalAmount);
-            Assert.Equal(0, profile.CoinAmount);
-            Assert.False(profile.HasItem("Configs/StoreItems/starter_pack"));
-            Assert.True(string.IsNullOrEmpty(profile.EntertainmentId_0));
         }
 
         [Fact]

@@ -62,7 +62,7 @@ namespace Game.Characters
 			AnimationUtil.AddAnimationClip(animation, "Configs/Animations/waiter_right_foot_push");
 			AnimationUtil.AddAnimationClip(animation, "Configs/Animations/waiter_standing_idle_1_with_tray");
 			AnimationUtil.AddAnimationClip(animation, "Configs/Animations/waiter_standing_idle_1_with_other_tray");
-			AnimationUtil.AddAnimationClip(animation, "Configs/Animations/waiter_standing_idle_1_with_tray");
+			AnimationUtil.AddAnimationClip(animation, "Configs/Animations/waiter_standing_idle_1_with_2_trays");
 			AnimationUtil.AddAnimationClip(animation, "Configs/Animations/waiter_standing_idle_1");
 
 			// setup waiter.

@@ -296,7 +296,7 @@ namespace Game.LocationItems
         void OnMoneyAdded(object sender, System.EventArgs args)
         {
             string tablewareId;
-            // With no customer group, the Bad-mood money model is used.
+            // With no customer group, the worst mood's money model is used.
             if (logic.CustomerGroup == null)
             {
                 tablewareId = "Prefabs/Props/Money_03";
