@@ -27,16 +27,8 @@ public class dfControl : MonoBehaviour
 	#region Events
 
 	public event MouseEventHandler Click;
-	public event MouseEventHandler MouseDown;
-	public event MouseEventHandler MouseUp;
-	public event MouseEventHandler MouseMove;
 	public event ChildControlEventHandler ControlAdded;
 	public event ChildControlEventHandler ControlRemoved;
-	public event PropertyChangedEventHandler<Vector2> SizeChanged;
-	public event PropertyChangedEventHandler<Vector2> PositionChanged;
-	public event PropertyChangedEventHandler<bool> IsVisibleChanged;
-	public event PropertyChangedEventHandler<bool> IsEnabledChanged;
-	public event PropertyChangedEventHandler<int> ZOrderChanged;
 
 	#endregion
 
@@ -194,8 +186,6 @@ public class dfControl : MonoBehaviour
 			siblings.Insert(index, this);
 			for (int i = 0; i < siblings.Count; i++)
 				siblings[i].zorder = i;
-			if (ZOrderChanged != null)
-				ZOrderChanged(this, zorder);
 			NotifyParentLayout();
 		}
 	}
@@ -275,8 +265,6 @@ public class dfControl : MonoBehaviour
 			if (relativePosition == value)
 				return;
 			relativePosition = value;
-			if (PositionChanged != null)
-				PositionChanged(this, value);
 		}
 	}
 
@@ -422,8 +410,6 @@ public class dfControl : MonoBehaviour
 
 	protected internal virtual void OnSizeChanged()
 	{
-		if (SizeChanged != null)
-			SizeChanged(this, size);
 		NotifyParentLayout();
 		Invalidate();
 	}
@@ -545,15 +531,11 @@ public class dfControl : MonoBehaviour
 
 	protected internal virtual void OnIsVisibleChanged()
 	{
-		if (IsVisibleChanged != null)
-			IsVisibleChanged(this, isVisible);
 		NotifyParentLayout();
 	}
 
 	protected internal virtual void OnIsEnabledChanged()
 	{
-		if (IsEnabledChanged != null)
-			IsEnabledChanged(this, isEnabled);
 	}
 
 	#endregion
@@ -562,17 +544,17 @@ public class dfControl : MonoBehaviour
 
 	protected internal virtual void OnMouseDown(dfMouseEventArgs args)
 	{
-		Raise(MouseDown, "OnMouseDown", args);
+		Raise(null, "OnMouseDown", args);
 	}
 
 	protected internal virtual void OnMouseMove(dfMouseEventArgs args)
 	{
-		Raise(MouseMove, "OnMouseMove", args);
+		Raise(null, "OnMouseMove", args);
 	}
 
 	protected internal virtual void OnMouseUp(dfMouseEventArgs args)
 	{
-		Raise(MouseUp, "OnMouseUp", args);
+		Raise(null, "OnMouseUp", args);
 	}
 
 	protected internal virtual void OnClick(dfMouseEventArgs args)

@@ -67,8 +67,6 @@ public class dfLabel : dfControl
 		set { textScale = Mathf.Max(0.1f, value); UpdateTextSize(); }
 	}
 
-	public dfTextScaleMode TextScaleMode { get; set; }
-
 	/// <summary>Width and height follow the text.</summary>
 	public bool AutoSize
 	{
@@ -101,8 +99,6 @@ public class dfLabel : dfControl
 	public int OutlineSize { get; set; }
 	public Color32 OutlineColor { get; set; }
 	public bool Shadow { get; set; }
-	public Color32 ShadowColor { get; set; }
-	public Vector2 ShadowOffset { get; set; }
 	public string BackgroundSprite { get; set; }
 
 	protected internal override void OnSizeChanged()
@@ -194,8 +190,6 @@ public class dfTiledSprite : dfSprite
 		get { return tileScale; }
 		set { tileScale = value; }
 	}
-
-	public Vector2 TileScroll { get; set; }
 }
 
 public class dfTextureSprite : dfControl
@@ -249,7 +243,6 @@ public class dfPanel : dfControl
 	}
 
 	public string BackgroundSprite { get; set; }
-	public Color32 BackgroundColor { get; set; }
 
 	public RectOffset Padding
 	{
@@ -474,11 +467,6 @@ public abstract class dfInteractiveBase : dfControl
 		}
 	}
 
-	public string HoverSprite { get; set; }
-	public string FocusSprite { get; set; }
-	public string DisabledSprite { get; set; }
-	public bool CanFocus { get; set; }
-
 	protected internal virtual dfAtlas.ItemInfo getBackgroundSprite()
 	{
 		return Atlas == null ? null : Atlas[backgroundSprite];
@@ -541,20 +529,13 @@ public class dfButton : dfInteractiveBase
 		}
 	}
 
-	/// <summary>The sprite for the current state, falling back to BackgroundSprite.</summary>
+	/// <summary>PressedSprite while pressed and enabled, else BackgroundSprite.</summary>
 	protected internal override dfAtlas.ItemInfo getBackgroundSprite()
 	{
 		var atlas = Atlas;
 		if (atlas == null)
 			return null;
-		string name = null;
-		switch (IsEnabled ? state : ButtonState.Disabled)
-		{
-			case ButtonState.Pressed: name = PressedSprite; break;
-			case ButtonState.Hover: name = HoverSprite; break;
-			case ButtonState.Focus: name = FocusSprite; break;
-			case ButtonState.Disabled: name = DisabledSprite; break;
-		}
+		string name = IsEnabled && state == ButtonState.Pressed ? PressedSprite : null;
 		return atlas[string.IsNullOrEmpty(name) ? BackgroundSprite : name];
 	}
 

@@ -62,8 +62,6 @@ public class dfMouseEventArgs : dfEventArgs
 
 	/// <summary>Movement since the previous mouse event of the same touch, in GUI pixels.</summary>
 	public Vector2 MoveDelta { get; set; }
-
-	public float WheelDelta { get; set; }
 }
 
 public class dfTouchEventArgs : dfMouseEventArgs
@@ -105,15 +103,7 @@ public class dfKeyEventArgs : dfEventArgs
 
 public class dfFocusEventArgs : dfEventArgs
 {
-	public dfFocusEventArgs(dfControl source, dfControl gotFocus, dfControl lostFocus)
-		: base(source)
-	{
-		GotFocus = gotFocus;
-		LostFocus = lostFocus;
-	}
-
-	public dfControl GotFocus { get; private set; }
-	public dfControl LostFocus { get; private set; }
+	public dfFocusEventArgs(dfControl source) : base(source) { }
 }
 
 public class dfDragEventArgs : dfEventArgs
@@ -158,7 +148,6 @@ public class dfList<T> : List<T>
 /// <summary>Base of the dfGUI tween components (none is used by the game).</summary>
 public abstract class dfTweenPlayableBase : MonoBehaviour
 {
-	public abstract string TweenName { get; set; }
 	public abstract bool IsPlaying { get; }
 	public abstract void Play();
 	public abstract void Stop();

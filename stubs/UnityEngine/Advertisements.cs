@@ -10,7 +10,6 @@ namespace UnityEngine.Advertisements
     {
         public bool pause { get; set; }
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -24,8 +23,6 @@ namespace UnityEngine.Advertisements
         public static bool isInitialized { get { return initialized; } }
 
         public static bool allowPrecache { get; set; }
-
-        public static bool isShowing { get; private set; }
 
         public static void Initialize(string appId, bool testMode) { initialized = true; }
 
@@ -58,7 +55,6 @@ namespace UnityEngine.Advertisements
             initialized = false;
             adsLetFinish = 0;
             allowPrecache = false;
-            isShowing = false;
         }
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public string stringParameter { get; set; }
         public float floatParameter { get; set; }
         public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public string functionName { get; set; }
         public float time { get; set; }
         /// <summary>The state whose playing fired this event (set on the copy handed to receivers).</summary>
@@ -163,8 +162,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return Find(name); } }
 
-        public int GetClipCount() { return states.Count; }
-
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
 
         private AnimationState Find(string name)
@@ -180,11 +177,6 @@ namespace UnityEngine
             if (old != null) states.Remove(old);
             states.Add(new AnimationState(this, clip, newName));
             if (this.clip == null) this.clip = clip;
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            states.RemoveAll(s => s.name == clipName);
         }
 
         public bool Play() { return clip != null && Play(DefaultStateName()); }

@@ -28,11 +28,9 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath { get { return Settings.streamingAssetsPath; } }
-        public static string dataPath { get { return System.IO.Path.GetDirectoryName(Settings.resourcesRoot); } }
 
         /// <summary>The game runs as its Android build.</summary>
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
 
         public static int targetFrameRate { get { return targetFrameRateField; } set { targetFrameRateField = value; } }
 
@@ -155,7 +153,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; }
 
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-        public static int touchCount { get { return current.Length; } }
         public static Touch GetTouch(int index) { return current[index]; }
 
         static Input() { multiTouchEnabled = true; }
@@ -201,12 +198,8 @@ namespace UnityEngine
 
     public sealed class Handheld
     {
-        /// <summary>Whether the activity indicator is shown (state only).</summary>
-        internal static bool activityIndicatorShown;
-
-        public static void StartActivityIndicator() { activityIndicatorShown = true; }
-        public static void StopActivityIndicator() { activityIndicatorShown = false; }
-
-        internal static void Reset() { activityIndicatorShown = false; }
+        /// <summary>No indicator is drawn.</summary>
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 }

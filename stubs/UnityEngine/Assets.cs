@@ -2,7 +2,7 @@
 // Texture2D, AudioClip, Material, Shader, Font. Files are read from the folders given to UnityEngine.StandIn.Player.
 //
 // ---- Resources ----
-// Resources.Load("A/B") reads the first existing file Player.ResourcesRoot/A/B.<ext>, ext tried in this order:
+// Resources.Load("A/B") reads the first existing file <resources root>/A/B.<ext>, ext tried in this order:
 //   .prefab (GameObject template, format below), .xml .txt .properties .json .bytes (TextAsset: text and bytes),
 //   .png .jpg (Texture2D: blank; width/height read from a PNG header, else 0), .wav .ogg .mp3 (AudioClip: blank,
 //   length 0), .mat (Material: "key=value" lines, see Material below), .anim (AnimationClip: "key=value" lines).
@@ -27,7 +27,7 @@
 // Templates are inactive holders in no scene: loading runs no Awake; Object.Instantiate makes live copies.
 //
 // ---- Bundles ----
-// A bundle file (any extension, e.g. Player.StreamingAssetsPath/Assets/Bundles/Prefabs/Props/Present.unity3d) holds
+// A bundle file (any extension, e.g. <streaming assets>/Assets/Bundles/Prefabs/Props/Present.unity3d) holds
 // assets, each starting with a header line "[<AssetName> <Kind>]", Kind one of GameObject, Texture2D, AnimationClip,
 // TextAsset, Material, AudioClip. The first asset is mainAsset. After the header:
 //   GameObject:    object lines as above (the root "." is the asset).
@@ -143,19 +143,12 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
         public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : Color.white; }
         public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0f; }
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
         public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
         public void SetTextureScale(string propertyName, Vector2 value) { scales[propertyName] = value; }
         public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
         public void SetTextureOffset(string propertyName, Vector2 value) { offsets[propertyName] = value; }
         public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
-        public bool HasProperty(string propertyName)
-        {
-            return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
-        }
-
-        public void CopyPropertiesFromMaterial(Material source) { CopyFrom(source); }
 
         private void CopyFrom(Material source)
         {
@@ -321,8 +314,6 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
-
-        public static string UnEscapeURL(string s) { return System.Net.WebUtility.UrlDecode(s); }
 
         public void Dispose() { }
 

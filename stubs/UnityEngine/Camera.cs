@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): Camera. Real perspective/orthographic projection both ways; no rendering.
+// Stand-in for UnityEngine (Unity engine): Camera. Real perspective projection both ways; no rendering.
 // Camera space: x right, y up, z = depth along the camera's forward axis. Screen: pixels from the bottom-left corner.
 using System;
 
@@ -9,8 +9,6 @@ namespace UnityEngine
         private float m_FieldOfView = 60f;
         private float m_NearClipPlane = 0.3f;
         private float m_FarClipPlane = 1000f;
-        private bool m_Orthographic;
-        private float m_OrthographicSize = 5f;
         private float m_Aspect = -1f; // below zero: follows the pixel size
         private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -30,9 +28,6 @@ namespace UnityEngine
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
         public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        /// <summary>Half the vertical size of the view, in world units, when orthographic.</summary>
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
         /// <summary>Viewport rect in normalized screen coordinates.</summary>
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
@@ -41,9 +36,6 @@ namespace UnityEngine
         {
             get { return new Rect(m_Rect.x * Screen.width, m_Rect.y * Screen.height, m_Rect.width * Screen.width, m_Rect.height * Screen.height); }
         }
-
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         /// <summary>Width over height: the pixel rect's unless set.</summary>
         public float aspect
@@ -57,14 +49,12 @@ namespace UnityEngine
             set { m_Aspect = value; }
         }
 
-        public void ResetAspect() { m_Aspect = -1f; }
-
         private float TanHalfFov { get { return (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad * 0.5f); } }
 
-        /// <summary>Half the view's width and height at depth 1 (perspective) or at any depth (orthographic).</summary>
+        /// <summary>Half the view's width and height at depth 1.</summary>
         private Vector2 HalfExtent()
         {
-            float h = m_Orthographic ? m_OrthographicSize : TanHalfFov;
+            float h = TanHalfFov;
             return new Vector2(h * aspect, h);
         }
 
@@ -77,15 +67,14 @@ namespace UnityEngine
         {
             Vector3 c = WorldToCamera(position);
             Vector2 half = HalfExtent();
-            float scale = m_Orthographic ? 1f : c.z;
-            return new Vector3(0.5f + 0.5f * c.x / (half.x * scale), 0.5f + 0.5f * c.y / (half.y * scale), c.z);
+            return new Vector3(0.5f + 0.5f * c.x / (half.x * c.z), 0.5f + 0.5f * c.y / (half.y * c.z), c.z);
         }
 
         /// <summary>World point at the viewport point; z is the depth in world units in front of the camera.</summary>
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
             Vector2 half = HalfExtent();
-            float scale = m_Orthographic ? 1f : position.z;
+            float scale = position.z;
             Vector3 c = new Vector3((position.x - 0.5f) * 2f * half.x * scale, (position.y - 0.5f) * 2f * half.y * scale, position.z);
             return CameraToWorld(c);
         }
@@ -112,33 +101,11 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-            if (m_Orthographic) return new Ray(origin, transform.rotation * Vector3.forward);
             Vector3 far = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane + 1f));
             return new Ray(origin, far - origin);
         }
 
         /// <summary>Ray from the near clip plane through the screen point (pixels, origin bottom-left).</summary>
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        /// <summary>World to camera space in OpenGL convention (the camera looks down -z).</summary>
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-            }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (!m_Orthographic) return Matrix4x4.Perspective(m_FieldOfView, aspect, m_NearClipPlane, m_FarClipPlane);
-                Vector2 half = HalfExtent();
-                return Matrix4x4.Ortho(-half.x, half.x, -half.y, half.y, m_NearClipPlane, m_FarClipPlane);
-            }
-        }
     }
 }

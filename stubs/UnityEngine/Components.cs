@@ -27,8 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-
         /// <summary>A copy of the array, as in Unity; assign to change it.</summary>
         public Material[] materials
         {
@@ -49,7 +47,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public sealed class Mesh : Object
@@ -75,7 +72,6 @@ namespace UnityEngine
 
         public void MarkDynamic() { isDynamic = true; }
 
-        public void RecalculateBounds() { }
     }
 
     public sealed class TextMesh : Component
@@ -143,8 +139,6 @@ namespace UnityEngine
 
         public void Pause() { if (playing) paused = true; }
 
-        public void UnPause() { paused = false; }
-
         void IFrameTicked.Tick(float deltaTime)
         {
             if (!playing || paused || clip == null) return;
@@ -189,8 +183,6 @@ namespace UnityEngine
 
         public int particleCount { get { return 0; } }
         public bool isPlaying { get { return playing && !paused; } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !playing; } }
 
         public void Play() { playing = true; paused = false; }
         public void Stop() { playing = false; paused = false; }

@@ -24,8 +24,6 @@ namespace UnityEngine
         internal virtual string GetObjectName() { return objectName; }
         internal virtual void SetObjectName(string value) { objectName = value; }
 
-        public int GetInstanceID() { return instanceId; }
-
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -51,8 +49,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
-
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -84,12 +80,6 @@ namespace UnityEngine
             var r = new T[all.Length];
             for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
             return r;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            var all = FindObjectsOfType(typeof(T));
-            return all.Length > 0 ? (T)all[0] : null;
         }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -28,7 +27,6 @@ namespace UnityEngine
         internal static int loadedLevel = -1;
         private static string pendingLevel;
         internal static bool inFrame;
-        internal static bool rethrow;
         /// <summary>While a scene is being built, Awake waits until every object of it exists (as in Unity).</summary>
         private static int awakeSuspended;
 
@@ -76,7 +74,7 @@ namespace UnityEngine
             return FindMessage(target.GetType(), name, args) != null;
         }
 
-        /// <summary>Calls the message if the target declares it; exceptions are logged (Unity) or rethrown (Player.ThrowExceptions).</summary>
+        /// <summary>Calls the message if the target declares it; exceptions are logged, as Unity does.</summary>
         internal static void Send(Object target, string name, params object[] args)
         {
             var m = FindMessage(target.GetType(), name, args);
@@ -87,7 +85,6 @@ namespace UnityEngine
 
         internal static void ReportException(Exception e)
         {
-            if (rethrow) ExceptionDispatchInfo.Capture(e).Throw();
             Debug.LogException(e);
         }
 
@@ -342,10 +339,6 @@ namespace UnityEngine.StandIn
             Screen.ResetTo(screenWidth, screenHeight);
         }
 
-        public static string ResourcesRoot { get { return Settings.resourcesRoot; } }
-        public static string StreamingAssetsPath { get { return Settings.streamingAssetsPath; } }
-        public static string PersistentDataPath { get { return Settings.persistentDataPath; } }
-
         /// <summary>Adds a scene to the scene table; its index is the order of adding. build creates its objects.</summary>
         public static void AddScene(string name, Action build)
         {
@@ -362,18 +355,10 @@ namespace UnityEngine.StandIn
         /// <summary>The touches Input reports during the next frame; cleared after it.</summary>
         public static void SetTouches(params Touch[] touches) { Input.SetNextTouches(touches); }
 
-        public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
-
         public static void Quit() { Engine.Broadcast("OnApplicationQuit"); }
 
         /// <summary>True after Application.Quit was called by the game.</summary>
         public static bool QuitRequested { get { return Application.quitRequested; } }
-
-        /// <summary>Whether the game shows the Handheld activity indicator.</summary>
-        public static bool ActivityIndicatorShown { get { return Handheld.activityIndicatorShown; } }
-
-        /// <summary>When true, exceptions thrown by messages and coroutines propagate out of Step instead of being logged.</summary>
-        public static bool ThrowExceptions { get { return Engine.rethrow; } set { Engine.rethrow = value; } }
 
         /// <summary>Live root objects of the scene (including DontDestroyOnLoad ones, active or not), in creation order.</summary>
         public static GameObject[] RootObjects
@@ -399,7 +384,6 @@ namespace UnityEngine.StandIn
             Application.Reset();
             Screen.ResetTo(Settings.screenWidth, Settings.screenHeight);
             QualitySettings.Reset();
-            Handheld.Reset();
             UnityEngine.Advertisements.Advertisement.Reset();
             Resources.Reset();
             JavaHandles.Clear();
