@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         private float m_FieldOfView = 60f;
         private float m_NearClipPlane = 0.3f;
-        private float m_FarClipPlane = 1000f;
         private float m_Aspect = -1f; // below zero: follows the pixel size
         private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -27,7 +26,6 @@ namespace UnityEngine
         /// <summary>Vertical field of view in degrees.</summary>
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 
         /// <summary>Viewport rect in normalized screen coordinates.</summary>
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
@@ -74,8 +72,7 @@ namespace UnityEngine
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
             Vector2 half = HalfExtent();
-            float scale = position.z;
-            Vector3 c = new Vector3((position.x - 0.5f) * 2f * half.x * scale, (position.y - 0.5f) * 2f * half.y * scale, position.z);
+            Vector3 c = new Vector3((position.x - 0.5f) * 2f * half.x * position.z, (position.y - 0.5f) * 2f * half.y * position.z, position.z);
             return CameraToWorld(c);
         }
 

@@ -162,8 +162,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public Color startColor { get; set; }
         public float startSize { get; set; }
-        public float startSpeed { get; set; }
-        public float startLifetime { get; set; }
         public float duration { get; set; }
         public bool playOnAwake { get; set; }
         public float time { get; set; }
@@ -175,8 +173,6 @@ namespace UnityEngine
             loop = true;
             startColor = Color.white;
             startSize = 1f;
-            startSpeed = 5f;
-            startLifetime = 5f;
             duration = 5f;
             playOnAwake = true;
         }
