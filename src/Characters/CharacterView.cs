@@ -179,18 +179,14 @@ namespace Characters
         {
             if (speechBubble != null)
             {
-                Gfx.GfxManager.Instance.TweenScaleOut(speechBubble.transform, OnRemoveSpeechBubbleTweenCompleted);
+                GameObject bubble = speechBubble;
+                Gfx.GfxManager.Instance.TweenScaleOut(bubble.transform, () =>
+                {
+                    Assets.ResourceCache.ReleaseGameObjectInstance(bubble);
+                    if (speechBubble == bubble)
+                        speechBubble = null;
+                });
             }
-        }
-
-        /// <summary>
-        /// Releases whichever bubble is current when the tween ends. If a new bubble was added
-        /// during the fade-out, that new one is released instead.
-        /// </summary>
-        void OnRemoveSpeechBubbleTweenCompleted()
-        {
-            Assets.ResourceCache.ReleaseGameObjectInstance(speechBubble);
-            speechBubble = null;
         }
 
         protected bool IsPathReady { get; private set; }
