@@ -39,12 +39,15 @@ namespace Characters
             listener.OnAnimationCompleted = OnAnimationCompleted;
             listener.OnSetBeakState = OnSetBeakState;
             listener.OnSetEyesState = OnSetEyesState;
-            // With random idle animations off, the clip plays directly and animationName is never
-            // set. Its start events are then stopped as foreign animations.
+            // With random idle animations off, the clip plays directly and animationName is set
+            // so its start events are accepted as the requested clip.
             if (useRandomIdleAnimations)
                 PlayAnimation("customer_standing_idle_1");
             else
+            {
+                animationName = "customer_standing_idle_1";
                 modelAnimation.Play("customer_standing_idle_1");
+            }
         }
 
         #region Animation and Events
