@@ -26,8 +26,11 @@ namespace Configs.PropActions
             foreach (Transform t in gameObject.transform)
             {
                 // Grandchildren are left as they are. Reading .material makes a separate material
-                // copy for each renderer, and a child with no renderer throws.
-                t.renderer.material.renderQueue = (int)this.RenderQueue;
+                // copy for each renderer, and a child with no renderer is skipped.
+                if (t.renderer != null)
+                {
+                    t.renderer.material.renderQueue = (int)this.RenderQueue;
+                }
             }
         }
     }
