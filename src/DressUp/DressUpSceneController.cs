@@ -39,11 +39,13 @@ namespace DressUp
 		}
 
 		/// <summary>
-		/// Assumes assets finished loading; otherwise no DressUpView exists and this throws.
+		/// The DressUpView exists only once assets finished loading, so it is disposed only if present.
 		/// </summary>
 		public override void Dispose()
 		{
-			GetComponent<DressUpView>().Dispose();
+			DressUpView dressUpView = GetComponent<DressUpView>();
+			if (dressUpView != null)
+				dressUpView.Dispose();
 			assetLoader.Dispose();
 		}
 	}
