@@ -215,8 +215,8 @@ namespace Game.Characters
                     }
                     else
                     {
-                        // Moving ends here; while fixing the state stays Moving until the next
-                        // move.
+                        // Moving ends here; while fixing the state stays Moving until fixing
+                        // stops.
                         State = WaiterState.Idle;
                     }
                 }
@@ -227,6 +227,7 @@ namespace Game.Characters
         {
             this.isFixing = false;
             StoppedFixing(this, System.EventArgs.Empty);
+            State = WaiterState.Idle;
         }
 
         public bool CanPickUpFood
