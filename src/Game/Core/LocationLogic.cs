@@ -658,12 +658,13 @@ namespace Game.Core
 				{
 					this.customerAppearTime = 0;
 					
-					if (this.timeLeft <= 0)
+					var addedCustomerGroupCount = this.AddedCustomerGroupCount;
+					this.AddCustomerGroup();
+					
+					if (this.timeLeft <= 0 && this.AddedCustomerGroupCount > addedCustomerGroupCount)
 					{
 						this.extraCustomerGroupCount--;
 					}
-					
-					this.AddCustomerGroup();
 				}
 			}
 			else if (this.timeLeft <= 0 && this.customerGroups.Count == 0)
