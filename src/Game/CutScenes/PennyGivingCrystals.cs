@@ -35,8 +35,9 @@ namespace Game.CutScenes
 			// day's claimed reward rather than a flag.
 			var challengeCompleted = locationLogic.Challenge == null || locationLogic.Challenge.IsCompleted;
 			var rewardClaimed = Saves.UserProfile.Current.IsChallengeRewardClaimed(Saves.UserProfile.Current.DayId);
+			var hasReward = ConfigFactory.Instance.GetConfig<DayConfig>(Saves.UserProfile.Current.DayId).Challenge != null;
 			
-			if (challengeCompleted && !rewardClaimed)
+			if (challengeCompleted && !rewardClaimed && hasReward)
 			{
 				MoveWaiter();
 			}
