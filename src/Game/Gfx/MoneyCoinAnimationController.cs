@@ -89,6 +89,9 @@ namespace Game.Gfx
 
         private void DisposeResources()
         {
+            if (pathTween != null) pathTween.Kill();
+            if (rotationTween != null) rotationTween.Kill();
+
             if (go != null)
             {
                 // The star trail attached to the coin's transform is removed before the coin
