@@ -257,6 +257,7 @@ namespace Game.Gfx
 
                         mesh.vertices = verts.ToArray();
                         mesh.triangles = tris.ToArray();
+                        mesh.colors32 = colors.ToArray();
                     }
                 }
             }
@@ -264,8 +265,8 @@ namespace Game.Gfx
             private void UpdateColors()
             {
                 int count = colors.Count;
-                // With fewer than two pairs there is no quad to show, so nothing fades and active
-                // never clears; a trail stopped that early never completes.
+                // With fewer than two pairs there is no quad to show, so nothing fades; a trail
+                // stopped that early becomes inactive at once and completes.
                 if (count >= 4)
                 {
                     for (int i=0; i < count; i++)
@@ -295,6 +296,10 @@ namespace Game.Gfx
                     {
                         active = false;
                     }
+                }
+                else if (stopped)
+                {
+                    active = false;
                 }
             }
         }
