@@ -62,6 +62,10 @@ namespace Game.LocationItems
 
         public void OnLeft(CharacterLogic characterLogic)
         {
+            if (characterLogic == waiter)
+            {
+                waiter = null;
+            }
             // Leaving stops fixing even if it never started. Handlers have to tolerate a stop
             // without a start.
             if (characterLogic is WaiterLogic && 

@@ -136,6 +136,9 @@ namespace Game.LocationItems
 
         public void OnLeft(global::Characters.CharacterLogic characterLogic)
         {
+            if (characterLogic == waiter) {
+                waiter = null;
+            }
             if (characterLogic is WaiterLogic && !IsFixed) {
                 if (FixingStopped != null) {
                     FixingStopped(this, EventArgs.Empty);
