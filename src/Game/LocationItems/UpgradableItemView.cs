@@ -134,6 +134,7 @@ namespace Game.LocationItems
 
             this.models = this.prevModels;
             this.prevModels = null;
+            this.OnModelsCreated();
         }
 
         protected System.Collections.Generic.IList<GameObject> Models
