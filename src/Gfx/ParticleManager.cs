@@ -258,7 +258,9 @@ namespace Gfx
             for (var i = 0; i < particles.Count; ++i) {
                 // Clear destroys the instances instead of releasing them to ResourceCache. It also
                 // resets the frost-breath count and all target links.
-                Object.Destroy(particles[i].gameObject);
+                if (particles[i] != null) {
+                    Object.Destroy(particles[i].gameObject);
+                }
             }
             particles.Clear();
             frostBreathParticleCount = 0;
