@@ -123,7 +123,7 @@ namespace Gfx {
 
                 // Empty lists are dropped so the dictionary never holds targets with nothing
                 // running.
-                if (tweenRecordList.Count == 0) {
+                if (tweenRecordList.Count == 0 && targetToTweenRecordsDict.ContainsKey(target) && targetToTweenRecordsDict[target] == tweenRecordList) {
                     targetToTweenRecordsDict.Remove(target);
                 }
             }
