@@ -68,6 +68,7 @@ namespace Services.Store {
 			impl.ProductConsumed += OnProductConsumed;
 			impl.ProductConsumeFailed += OnProductConsumeFailed;
             impl.ProductInfoRecieved += OnProductInfoRecieved;
+            impl.ProductInfoFailed += OnProductInfoFailed;
             impl.ProductPurchaseFailed += OnProductPurchaseFailed;
         }
 
@@ -247,10 +248,15 @@ namespace Services.Store {
 		}
 		
 		private void OnProductInfoRecieved(object sender, EventArgs<ProductInfo> args)  {
+			isRequestingProductInfo = false;
 
 			if (ProductInfoRecieved != null) {
 				ProductInfoRecieved(this, args);
 			}
         }
+
+		private void OnProductInfoFailed(object sender, EventArgs<string> args)  {
+			isRequestingProductInfo = false;
+		}
     }
 }
