@@ -53,14 +53,14 @@ public abstract class TextControlBase : dfControl
 	
 	/// <summary>
 	/// Reads and changes the font asset's own size, so every control sharing that font is changed;
-	/// the font field is read directly and may be null here.
+	/// the manager's default font is used when none was set.
 	/// </summary>
 	public int FontSize {
 		get {
-			return font.FontSize;
+			return Font.FontSize;
 		} set {
-			if (font.FontSize != value) {
-				font.FontSize = value;
+			if (Font.FontSize != value) {
+				Font.FontSize = value;
 				InvalidateFont();
 			}
 		}
