@@ -75,7 +75,8 @@ namespace UI
 			// GUI space has y growing downward while screen space has y growing upward; for a
 			// 768-high screen, GUI y 100 becomes screen y 668. z is passed through as the camera
 			// distance for ScreenToWorldPoint.
-			var flippedGuiPoint = new Vector3(position.x, guiScreenSize.y - position.y, position.z);
+			var scale = new Vector2(Screen.width / guiScreenSize.x, Screen.height / guiScreenSize.y);
+			var flippedGuiPoint = new Vector3(position.x * scale.x, Screen.height - position.y * scale.y, position.z);
 			return Camera.main.ScreenToWorldPoint(flippedGuiPoint);
 		}
 
