@@ -81,6 +81,7 @@ namespace UI
 			}
 			else
 			{
+				KillTweens(label, moveTweens);
 				// Labels that fit completely in the container's area are just horizontally aligned in the container's center.
 				var moveTo = new Vector3((labelContainer.Width - label.Width) / 2, label.RelativePosition.y, 0);
 				label.RelativePosition = moveTo;
