@@ -91,8 +91,8 @@ public class UICharacterSprite : dfControl {
 	#region AnimationAction 
 
 	/// <summary>
-	/// Ends when the animation reports completion. Loops 0 never completes, so it blocks the queue
-	/// for good.
+	/// Ends when the animation reports completion. Loops 0 completes after the first pass and the
+	/// animation keeps looping.
 	/// </summary>
 	private class AnimationAction : ActionBase {
 
@@ -224,6 +224,7 @@ public class UICharacterSprite : dfControl {
 				}
 				if (animationFrameIndex >= count) {
 					// restart if needed (loop == 0 => infinite loop, loop > 1 => decrease)
+					var loopsLeft = animationLoops > 1;
 					if (animationLoops <= 0 || animationLoops > 1) {
 						if (animationLoops > 1) {
 							animationLoops -= 1;
@@ -232,8 +233,8 @@ public class UICharacterSprite : dfControl {
 						animationFrameIndex = 0;
 					}
 
-					// callback once
-					if (animationCompleteCallback != null) {
+					// callback once, after the first pass of an endless loop or the last of several
+					if (!loopsLeft && animationCompleteCallback != null) {
 						// The callback is cleared before the call because it may start a new
 						// animation that sets its own callback.
 						var callback = animationCompleteCallback;
