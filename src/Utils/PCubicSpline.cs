@@ -87,7 +87,7 @@ namespace Utils
 			{
 				// Skips a point whose p equals the previous one, which would otherwise make a zero
 				// step h and divide by it in Validate.
-				if (pointCount > 1 && pList[pointCount - 1] == p) return;
+				if (pointCount > 0 && pList[pointCount - 1] == p) return;
 				pList.Add(p);
 				xList.Add(x);
 				yList.Add(y);
@@ -112,6 +112,8 @@ namespace Utils
 				Array.Resize(ref zxList, pointCount);
 				Array.Resize(ref zyList, pointCount);
 				
+				if (pointCount < 2) return;
+				
 				for (var i = 0; i < pointCount - 1; i++)
 				{
 					var h = pList[i + 1] - pList[i];
@@ -121,8 +123,8 @@ namespace Utils
 					Hiy[i] = (yList[i + 1] - yList[i]) / h;
 				}
 				
-				// Indexing hList[1] needs at least three points. With fewer, Validate indexes past
-				// the arrays.
+				// Indexing hList[1] needs at least three points. With a single point, Validate
+				// returns above.
 				A[1] = 2 * (hList[0] + hList[1]);
 				wxi[1] = 2 * (hList[0] + hList[1]);
 				
