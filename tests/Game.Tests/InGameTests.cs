@@ -125,11 +125,13 @@ namespace Game.Tests
             UserProfile before = HostRun.Profile(folder);
             string output = HostRun.Run(folder, Commands(OpenDay(8), new[] {
                 "ui", "click playButton", "wait 3", "tap FixableItem", "wait 8", "ui", "tap FixableItem", "wait 8", "ui",
-                "wait 300", "ui", "click presentBadge", "wait 2", "ui", "click claimButton", "wait 3", "ui" }));
+                "wait 35", "objects", "wait 300", "ui", "click presentBadge", "wait 2", "ui", "click claimButton", "wait 3", "ui" }));
 
             Assert.Contains("text=\"Clean up 2 spilled milkshakes\"", Screen(output, "wait 8", true));
             // The bar's icon rides on the progress: half way after the first spill, gone when done.
             Assert.Contains("challengeIcon (dfTextureSprite) at 480,0", Screen(output, "tap FixableItem", true));
+            // The waiter, idle since the last spill, falls asleep.
+            Assert.Contains("ZParticle", Screen(output, "wait 35"));
             Assert.DoesNotContain("challengeIcon", Screen(output, "wait 300"));
             Assert.Contains("challengeLabel (dfLabel) at 432,354 size 230x32 text=\"COMPLETE\"", Screen(output, "wait 300"));
             Assert.Contains("presentBadge (dfSprite)", Screen(output, "wait 300"));
