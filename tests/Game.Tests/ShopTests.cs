@@ -171,6 +171,8 @@ namespace Game.Tests
         {
             string output = HostRun.Run(Played(), "click settingsButton", "wait 1", "click restoreButton", "wait 2", "ui", "wait 31", "ui");
             Assert.Contains("Restoring your purchases. Please wait...", output);
+            // The store is asked again, after its query at the start has been answered.
+            Assert.Contains("GoogleIAB: queryInventory(", output.Substring(output.IndexOf("> click restoreButton")));
             Assert.Contains("Restoring purchases failed, please try again later", output);
         }
 
