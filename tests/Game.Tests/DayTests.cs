@@ -15,7 +15,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 5, a day in a diner played by taps, and the rules a day rests on: the saved result,
+    /// A day in a diner played by taps, and the rules a day rests on: the saved result,
     /// the tray, the trash bin, the customers' patience and the taps that do nothing.
     /// </summary>
     public class DayTests

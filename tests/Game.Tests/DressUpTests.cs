@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Dress-up (job 15): the DressUp scene as the host's scene table creates it, opened from the map's
+    /// Dress-up: the DressUp scene as the host's scene table creates it, opened from the map's
     /// dress-up button; then its rules: what is saved as worn, the price taken once, where the exit leads.
     /// </summary>
     public class DressUpTests

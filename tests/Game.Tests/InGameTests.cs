@@ -78,7 +78,7 @@ namespace Game.Tests
         // ---- one test per job ----
 
         [Fact]
-        public void Job6_TheDayStartPopupShowsTheDayAndTurnsBoostersWithoutCrystalsToTheStore()
+        public void TheDayStartPopupShowsTheDayAndTurnsBoostersWithoutCrystalsToTheStore()
         {
             string folder = HostRun.PreparedProfile(1);
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
@@ -101,7 +101,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job7_ATappedBoosterRunsDownItsSecondsWhileAPassiveOneNeedsNoTap()
+        public void ATappedBoosterRunsDownItsSecondsWhileAPassiveOneNeedsNoTap()
         {
             string folder = HostRun.PreparedProfile(1, p => { HostRun.Seen(p); p.CrystalAmount = 10; });
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
@@ -119,7 +119,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job8_CleanedSpillsCompleteTheChallengeAndItsPresentGivesCrystalsOnce()
+        public void CleanedSpillsCompleteTheChallengeAndItsPresentGivesCrystalsOnce()
         {
             string folder = HostRun.PreparedProfile(8);
             UserProfile before = HostRun.Profile(folder);
@@ -145,7 +145,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job9_PauseMutesShowsHelpAndQuitsToTheMap()
+        public void PauseMutesShowsHelpAndQuitsToTheMap()
         {
             string folder = HostRun.PreparedProfile(1, HostRun.Seen);
             string output = HostRun.Run(folder, Commands(OpenDay(1), new[] {
@@ -160,7 +160,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10_AMissedGoalOffersUpgradeWhichReloadsTheDayWithTheShopOpen()
+        public void AMissedGoalOffersUpgradeWhichReloadsTheDayWithTheShopOpen()
         {
             string folder = HostRun.PreparedProfile(4);
             string output = HostRun.Run(folder, Commands(OpenDay(4), new[] {
@@ -174,7 +174,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job24_TheMainTutorialLeadsThroughTheFirstCustomerToItsEnd()
+        public void TheMainTutorialLeadsThroughTheFirstCustomerToItsEnd()
         {
             string folder = HostRun.PreparedProfile(1, p => p.SetBool("pennyDinerIntroCutSceneShown", true));
             Assert.False(HostRun.Profile(folder).IsTutorialShown(HostRun.DayId(1)));
@@ -187,7 +187,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job25_PennysSecondDayForcesTheShopOnce()
+        public void PennysSecondDayForcesTheShopOnce()
         {
             string folder = HostRun.PreparedProfile(2, p => p.SetBool("isShopOpenedHintShown", true));
             string output = HostRun.Run(folder, Commands(OpenDay(2), new[] {
@@ -201,7 +201,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job26_PennysIntroPlaysOnceAtTheFirstDay()
+        public void PennysIntroPlaysOnceAtTheFirstDay()
         {
             string folder = HostRun.PreparedProfile(1);
             var clicks = Enumerable.Range(0, 8).SelectMany(i => new[] { "click character3dCutsceneView", "wait 1.5" });

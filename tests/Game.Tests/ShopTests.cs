@@ -16,7 +16,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The shop, the store and the outside services (jobs 11-14 and 17-20), through the host, then the rules they rest on.
+    /// The shop, the store and the outside services, through the host, then the rules they rest on.
     /// Billing, sign-in and ads answer unpaid, signed out and no ad; only a test's own call of a stand-in hook changes that,
     /// and then the game runs in this process (InProcess) so that the hook reaches it.
     /// </summary>
@@ -99,7 +99,7 @@ namespace Game.Tests
         // ---- Jobs through the host ----
 
         [Fact]
-        public void Job11_TheShopUpgradesARugAndBuysATvButRefusesTheCounterForTooFewCoins()
+        public void TheShopUpgradesARugAndBuysATvButRefusesTheCounterForTooFewCoins()
         {
             string data = Played(p => p.CoinAmount = 700);
             string output = HostRun.Run(data, Concat(ToShop, new[]
@@ -123,7 +123,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job12_TheStoreSellsCoinsForCrystalsAndARealMoneyPackFailsUnpaidUnlessATestPays()
+        public void TheStoreSellsCoinsForCrystalsAndARealMoneyPackFailsUnpaidUnlessATestPays()
         {
             string data = Played(p => p.CrystalAmount = 30);
             string output = HostRun.Run(data, Concat(ToShop, new[]
@@ -147,7 +147,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job13_TheStarterPackIsOfferedFromTheCalendarAndGoesToBilling()
+        public void TheStarterPackIsOfferedFromTheCalendarAndGoesToBilling()
         {
             string data = Played();
             HostRun.Run(data, "click playButton", "wait 5");   // the calendar's first opening shows its hint instead
@@ -167,7 +167,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job14_RestoringPurchasesWithNothingOwnedFailsAfterItsWait()
+        public void RestoringPurchasesWithNothingOwnedFailsAfterItsWait()
         {
             string output = HostRun.Run(Played(), "click settingsButton", "wait 1", "click restoreButton", "wait 2", "ui", "wait 31", "ui");
             Assert.Contains("Restoring your purchases. Please wait...", output);
@@ -177,7 +177,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job17_TheRewardedVideoSaysSorryWithoutAnAdAndCreditsCrystalsWhenATestLetsItFinish()
+        public void TheRewardedVideoSaysSorryWithoutAnAdAndCreditsCrystalsWhenATestLetsItFinish()
         {
             string output = HostRun.Run(Played(), "click playButton", "wait 5", "click dayPanel", "wait 6", "click watchButton", "wait 2", "ui");
             Assert.Contains("Sorry, cannot show ads right now, please try again later!", output);
@@ -191,7 +191,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job18_ADayEndingWithTenThousandCoinsEarnsTheAchievementAndReportsItSignedOut()
+        public void ADayEndingWithTenThousandCoinsEarnsTheAchievementAndReportsItSignedOut()
         {
             string data = Played(p => { HostRun.Seen(p); p.SetChallengeRewardClaimed(HostRun.DayId(1)); p.CoinAmount = 10000; });
             string output = HostRun.Run(data, "click playButton", "wait 5", "click dayPanel", "wait 6", "click cancelButton", "wait 1",
@@ -202,7 +202,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job19_RateUsComesOnTheSecondResultAndRateOpensTheStore()
+        public void RateUsComesOnTheSecondResultAndRateOpensTheStore()
         {
             // Results were seen once before; day 1's intro and tutorial are seen and its present claimed.
             string data = Played(p =>
@@ -219,7 +219,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job20_PlayGamesToggleSavesAndSwapsItsIconAndTheLeaderboardWaitsForSignIn()
+        public void PlayGamesToggleSavesAndSwapsItsIconAndTheLeaderboardWaitsForSignIn()
         {
             string data = Played();
             string output = HostRun.Run(data, "click settingsButton", "wait 1", "click googlePlayGameButton", "wait 1", "ui");

@@ -8,8 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The world map (jobs 2, 3, 4, 16, 21-23, 26 on the map) through the host, then the rules they rest
-    /// on: stage unlocking and star checks, and the calendar's day locks.
+    /// The world map through the host, then the rules it rests on: stage unlocking and star checks, and the calendar's day locks.
     /// </summary>
     public class WorldMapTests
     {
@@ -62,8 +61,6 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", output);
         }
 
-        // Job 2
-
         [Fact]
         public void TheMapFlicksToADinerAndPlaysItOrGivesTheSignsTheLockedAndTheStarsMessages()
         {
@@ -93,8 +90,6 @@ namespace Game.Tests
             Assert.True(profile.IsStagePlayed(Bruno));
         }
 
-        // Job 3
-
         [Fact]
         public void TheFirstPlayRunsTheIntroAndOpensTheFirstDayWithThePickedPenguin()
         {
@@ -112,8 +107,6 @@ namespace Game.Tests
             Assert.True(profile.IsStagePlayed(Penny));
             Assert.Equal("Configs/GameStages/Penny/day_001", profile.DayId);
         }
-
-        // Job 4
 
         [Fact]
         public void TheCalendarRefusesALockedDayAndLoadsAnUnlockedOne()
@@ -137,8 +130,6 @@ namespace Game.Tests
             Assert.Equal("Configs/GameStages/Penny/day_002", HostRun.Profile(data).DayId);
         }
 
-        // Job 16
-
         [Fact]
         public void AnUpdatedProfileClaimsTheAppUpdateRewardAsCrystalsOnce()
         {
@@ -157,8 +148,6 @@ namespace Game.Tests
             Assert.DoesNotContain("claimButton", HostRun.Run(data, "ui"));
         }
 
-        // Job 21
-
         [Fact]
         public void TheSoundToggleIsSavedAndStaysOffAtTheNextStart()
         {
@@ -171,8 +160,6 @@ namespace Game.Tests
             Assert.Contains("sprite=icon-sound-off", output);
         }
 
-        // Job 22
-
         [Fact]
         public void HelpTurnsThroughItsFourPages()
         {
@@ -184,8 +171,6 @@ namespace Game.Tests
             Assert.Contains("texture=HelpPage_01", After(output, "click helpButton"));
             Assert.Contains("texture=HelpPage_04", After(output, "click nextButton"));
         }
-
-        // Job 23
 
         [Fact]
         public void CreditsOpenTheContactPrivacyFacebookAndTwitterLinks()
@@ -201,8 +186,6 @@ namespace Game.Tests
             Assert.Contains("OpenURL: http://facebook.com/", After(output, "click facebookButton"));
             Assert.Contains("OpenURL: https://twitter.com/", After(output, "click twitterButton"));
         }
-
-        // Job 26 on the map
 
         [Fact]
         public void AnUnlockedDinerPlaysItsCutSceneOnceThenTheMapsInterstitial()
