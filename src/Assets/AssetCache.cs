@@ -54,6 +54,7 @@ namespace Assets
                     AssetBundle assetBundle = currentWWW.assetBundle;
                     if(assetBundle == null)
                     {
+                        currentWWW = null;
                         throw new ArgumentException("No bundle with id " + bundleId);
                     }
 
@@ -241,6 +242,13 @@ namespace Assets
             if(asset != null)
             {
                 idToAssetDict.Remove(bundleId);
+                foreach(var assetId in new List<string>(idToAssetDict.Keys))
+                {
+                    if(assetId.StartsWith(bundleId + '#'))
+                    {
+                        idToAssetDict.Remove(assetId);
+                    }
+                }
                 if(idToPersistentBundleDict.ContainsKey(bundleId))
                 {
                     // Unload(true) also destroys objects loaded from the bundle, including live
