@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Configs;
@@ -105,7 +104,7 @@ namespace Game.Tests
         private static void RealResources()
         {
             Player.Reset();
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), HostRun.NewDataFolder(), 1024, 768);
+            HostRun.Configure(HostRun.NewDataFolder());
             SaveManager.Instance.LoadLocalUserProfile();
         }
 

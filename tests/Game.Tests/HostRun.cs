@@ -63,7 +63,7 @@ namespace Game.Tests
             string folder = NewDataFolder();
             UnityEngine.StandIn.Player.Reset();
             ForgetGameSingletons();
-            UnityEngine.StandIn.Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), folder, 1024, 768);
+            Configure(folder);
             Saves.SaveManager.Instance.LoadLocalUserProfile();
             Saves.UserProfile profile = Saves.UserProfile.Current;
             profile.SetBool("_isCharacterSelected", true);
@@ -86,6 +86,12 @@ namespace Game.Tests
                 setup(profile);
             }
             return folder;
+        }
+
+        /// <summary>The engine stand-in, in this process, on the built resources and the given save folder.</summary>
+        public static void Configure(string dataFolder)
+        {
+            UnityEngine.StandIn.Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), dataFolder, 1024, 768);
         }
 
         /// <summary>Penny's intro and the first day's tutorial as already seen.</summary>

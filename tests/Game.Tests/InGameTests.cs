@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -283,7 +282,7 @@ namespace Game.Tests
         public void EachChallengeCompletesByItsOwnRule()
         {
             Fresh();
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), HostRun.NewDataFolder(), 1024, 768);
+            HostRun.Configure(HostRun.NewDataFolder());
             LocationLogic location = Location();
 
             // EarnMoney: progress is earned / target; with "true" a day with boosters never counts.

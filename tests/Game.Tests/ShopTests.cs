@@ -50,7 +50,7 @@ namespace Game.Tests
             if (change != null)
             {
                 // The game's own loader and setters, which save the profile at once.
-                Configure(data);
+                HostRun.Configure(data);
                 SaveManager.Instance.LoadLocalUserProfile();
                 change(UserProfile.Current);
             }
@@ -242,7 +242,7 @@ namespace Game.Tests
         {
             Player.Reset();
             HostRun.ForgetGameSingletons();
-            Configure(HostRun.NewDataFolder());
+            HostRun.Configure(HostRun.NewDataFolder());
             SaveManager.Instance.LoadLocalUserProfile();
             return UserProfile.Current;
         }
@@ -286,7 +286,7 @@ namespace Game.Tests
 
             Action<bool> anHourAgo = owned =>
             {
-                Configure(data);
+                HostRun.Configure(data);
                 SaveManager.Instance.LoadLocalUserProfile();
                 UserProfile.Current.SetString("promoteServicePackTimeStamp", DateTime.UtcNow.AddMinutes(-61).Ticks.ToString());
                 if (owned) UserProfile.Current.SetItemAmount("Configs/StoreItems/starter_pack", 1);
@@ -332,14 +332,9 @@ namespace Game.Tests
             }
         }
 
-        private static void Configure(string data)
-        {
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), data, 1024, 768);
-        }
-
         private static T ConfigFactoryFor<T>(string id)
         {
-            Configure(HostRun.NewDataFolder());
+            HostRun.Configure(HostRun.NewDataFolder());
             return ConfigFactory.Instance.GetConfig<T>(id);
         }
     }

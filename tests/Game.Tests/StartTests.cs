@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Assets;
 using UnityEngine.StandIn;
 using Xunit;
@@ -37,7 +36,7 @@ namespace Game.Tests
         private static AssetCache LoadedCache(params string[] ids)
         {
             Player.Reset();
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), HostRun.NewDataFolder(), 1024, 768);
+            HostRun.Configure(HostRun.NewDataFolder());
             var cache = AssetCache.NewInstance();
             foreach (string id in ids)
             {

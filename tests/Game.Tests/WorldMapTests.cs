@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Saves;
 using UnityEngine.StandIn;
 using Utils;
@@ -27,7 +26,7 @@ namespace Game.Tests
 
         internal static string Prepared(string data, Action<UserProfile> change)
         {
-            Player.Configure(Path.Combine(AppContext.BaseDirectory, "Resources"), Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), data, 1024, 768);
+            HostRun.Configure(data);
             SaveManager.Instance.LoadLocalUserProfile();
             change(UserProfile.Current);
             SaveManager.Instance.SaveLocalUserProfile();
